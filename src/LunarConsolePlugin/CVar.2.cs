@@ -1,0 +1,23 @@
+namespace LunarConsolePlugin
+{
+    public enum CVarType
+    {
+        Boolean,
+        Integer,
+        Float,
+        String,
+    }
+
+    public delegate void CVarChangedDelegate(CVar cvar);
+
+    /// <summary>
+    /// Bit 0 is unused: Hidden is 2 and NoArchive is 4.
+    /// </summary>
+    [System.Flags]
+    public enum CFlags
+    {
+        None = 0,
+        Hidden = 1 << 1,
+        NoArchive = 1 << 2,
+    }
+}

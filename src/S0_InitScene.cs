@@ -1,0 +1,32 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class S0_InitScene : MonoBehaviour {
+	void Start() {
+		// Runs only once Mgr has finished. Analytics starts first, then the record, ads and the
+		// money check, and the scene change comes last.
+		Mgr.inst.Init(() => {
+			AnalyticsManager.inst.InitAnalytics();
+			CheckRecord();
+			InitSelfMgr();
+			SceneStatic.ChangeGameScene();
+
+		});
+	}
+
+	void CheckRecord() {
+		// A null load means no save exists yet, so defaults are created and saved here for later
+		// loads.
+		PlayerInfo record = Mgr.saveMgr.Load<PlayerInfo>() ?? PlayerInfo.GetDefault();
+		record.startGameTime += 1;
+		Mgr.saveMgr.Save<PlayerInfo>(record);
+	}
+
+	void InitSelfMgr() {
+		List<string> adKey = new List<string>() { "AD_UNIT_ID_PLACEHOLDER" };
+		List<string> banner = new List<string>() { "BANNER_AD_UNIT_ID_PLACEHOLDER" };
+		ADManager.inst = new ADManager(adKey, banner, new List<string>() { "AD_UNIT_ID_PLACEHOLDER_2" });
+		ADManager.inst.Init();
+		MoneyManager.inst.Init();
+	}
+}

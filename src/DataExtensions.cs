@@ -7,7 +7,7 @@ public static class DataExtensions
     /// Returns a clone, so callers can change it without touching the shared table. It throws when
     /// the id is absent.
     /// </summary>
-    public static ChapterData GetChapterDataById(int id)
+    public static ChapterData GetChapterDataById(this int id)
     {
         var dataSource = Mgr.protoMgr.GetData();
         for (int i = 0; i < dataSource.m_ChapterData.Count; i++)
@@ -67,7 +67,7 @@ public static class DataExtensions
     /// <summary>
     /// Matches the row whose Lv equals lvl. Weapon instead indexes level rows by list position.
     /// </summary>
-    public static int GetLevelGold(int lvl)
+    public static int GetLevelGold(this int lvl)
     {
         var dataSource = Mgr.protoMgr.GetData();
         for (int i = 0; i < dataSource.m_LevelData.Count; i++)
@@ -84,7 +84,7 @@ public static class DataExtensions
     /// The price doubles with each unlocked car: weight 2^count, floored, times Cost. With 3 cars
     /// unlocked and Cost 100, the price is 800.
     /// </summary>
-    public static int GetCarGold(int id)
+    public static int GetCarGold(this int id)
     {
         var dataSource = Mgr.protoMgr.GetData();
         var lPlayerInfo = Mgr.saveMgr.Load<PlayerInfo>();
@@ -119,7 +119,7 @@ public static class DataExtensions
         return lWeapon.GetFirePreSec();
     }
 
-    public static float GetBulletDamage(int lvl)
+    public static float GetBulletDamage(this int lvl)
     {
         var dataSource = Mgr.protoMgr.GetData();
 
@@ -134,7 +134,7 @@ public static class DataExtensions
         throw new System.Exception("no data found! bullet damage id:" + lvl);
     }
 
-    public static float GetBulletSpeed(int lvl)
+    public static float GetBulletSpeed(this int lvl)
     {
         var dataSource = Mgr.protoMgr.GetData();
         for (int i = 0; i < dataSource.m_LevelData.Count; i++)
@@ -151,7 +151,7 @@ public static class DataExtensions
     /// <summary>
     /// This Coin column is the multiplier applied in Ball.GetReward.
     /// </summary>
-    public static float GetReward(int lvl)
+    public static float GetReward(this int lvl)
     {
         var dataSource = Mgr.protoMgr.GetData();
 
@@ -166,7 +166,7 @@ public static class DataExtensions
         throw new System.Exception("no data found! bullet speed id:" + lvl);
     }
 
-    public static float GetOffline(int lvl)
+    public static float GetOffline(this int lvl)
     {
         var dataSource = Mgr.protoMgr.GetData();
 

@@ -47,7 +47,7 @@ public class EffectCom : MonoBehaviour
         }
     }
 
-    public Transform CreateEffAt(GameObject prefab, Transform parent, Vector3 point, Vector3 rotate, string name, float autoDestroySec)
+    public Transform CreateEffAt(GameObject prefab, Transform parent, Vector3 point, Vector3 rotate, string name, float autoDestroySec = 1f)
     {
         if (finishCreateEff)
         {

@@ -143,7 +143,7 @@ public class OfflineRewardPanel : UIObject
             num = 30;
         }
         List<GameObject> objs = coinFactory.CreateUI(start.position, m_panel.transform.parent, num);
-        CoinEffCom.BoomAndFlyTo(objs, coinDes.position, random_1:200, random_2:50, () => {
+        CoinEffCom.BoomAndFlyTo(objs, coinDes.position, 200, 50, () => {
             // Gold is added and the panel closes only after the fly animation completes.
             PlayerInfo.IncreaseGold(money);
             ClosePanel();

@@ -15,7 +15,7 @@ public class SceneStatic
         return data;
     }
     
-    public static void ChangeGameScene(Action cb)
+    public static void ChangeGameScene(Action cb = null)
     {
         RibbonFactory.inst.Dispose();
         // The play counter is incremented and saved before the scene switch, so each call counts

@@ -1,0 +1,118 @@
+// Stand-in for DOTween's DOTweenAnimation component (DG.Tweening): a tween set up in the prefab
+// (what to animate, to what value, how long, delay, ease, loops, relative, autoplay, autokill) that
+// the scripts drive with DOPlay, DORestart, DOPause and DOKill. Move/Rotate/Scale/Punch act on this
+// object's transform; Fade and Color on the Image or Text of this object.
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace DG.Tweening
+{
+	public enum DOTweenAnimationType
+	{
+		None, Move, LocalMove, Rotate, LocalRotate, Scale, Fade, Color, PunchPosition, PunchRotation, PunchScale
+	}
+
+	public class DOTweenAnimation : MonoBehaviour
+	{
+		public DOTweenAnimationType animationType = DOTweenAnimationType.None;
+		public float duration = 1f;
+		public float delay;
+		public Ease easeType = Ease.OutQuad;
+		public int loops = 1;
+		public LoopType loopType = LoopType.Restart;
+		public bool isRelative;
+		public bool isIndependentUpdate;
+		public bool autoPlay = true;
+		public bool autoKill = true;
+		/// <summary>Move, Rotate, Scale targets and the punch vector.</summary>
+		public Vector3 endValueV3;
+		/// <summary>Fade target alpha.</summary>
+		public float endValueFloat;
+		public Color endValueColor = Color.white;
+		/// <summary>Punch only.</summary>
+		public int vibrato = 10;
+		public float elasticity = 1f;
+
+		Tween tween;
+
+		void Start()
+		{
+			if (autoPlay) DOPlay();
+		}
+
+		/// <summary>Makes the tween if there is no live one; it waits paused until played.</summary>
+		Tween Live()
+		{
+			if (tween != null && tween.active) return tween;
+			tween = Create();
+			if (tween == null) return null;
+			tween.SetDelay(delay).SetEase(easeType).SetLoops(loops, loopType).SetUpdate(isIndependentUpdate);
+			tween.relative = isRelative;
+			tween.autoKill = autoKill;
+			tween.playing = false;
+			return tween;
+		}
+
+		Tween Create()
+		{
+			Transform t = transform;
+			switch (animationType)
+			{
+				case DOTweenAnimationType.Move: return t.DOMove(endValueV3, duration);
+				case DOTweenAnimationType.LocalMove: return t.DOLocalMove(endValueV3, duration);
+				case DOTweenAnimationType.Rotate: return t.DORotate(endValueV3, duration);
+				case DOTweenAnimationType.LocalRotate: return t.DOLocalRotate(endValueV3, duration);
+				case DOTweenAnimationType.Scale: return t.DOScale(endValueV3, duration);
+				case DOTweenAnimationType.PunchPosition: return t.DOPunchPosition(endValueV3, duration, vibrato, elasticity);
+				case DOTweenAnimationType.PunchRotation: return t.DOPunchRotation(endValueV3, duration, vibrato, elasticity);
+				case DOTweenAnimationType.PunchScale: return t.DOPunchScale(endValueV3, duration, vibrato, elasticity);
+				case DOTweenAnimationType.Fade:
+				case DOTweenAnimationType.Color:
+				{
+					Graphic g = GetComponent<Image>();
+					if (g == null) g = GetComponent<Text>();
+					if (g == null)
+					{
+						Debug.LogWarning("DOTweenAnimation on " + name + ": no Image or Text to " + animationType);
+						return null;
+					}
+					return animationType == DOTweenAnimationType.Fade
+						? ShortcutExtensions.Alpha(g, endValueFloat, duration)
+						: ShortcutExtensions.Tint(g, endValueColor, duration);
+				}
+				default: return null;
+			}
+		}
+
+		public void DOPlay()
+		{
+			Tween t = Live();
+			if (t != null) t.playing = true;
+		}
+
+		/// <summary>Back to the start and playing again; fromHere takes the current values as the new start.</summary>
+		public void DORestart(bool fromHere = false)
+		{
+			Tween t = Live();
+			if (t == null) return;
+			t.Rewind(fromHere);
+			t.playing = true;
+		}
+
+		public void DOPause()
+		{
+			if (tween != null && tween.active) tween.playing = false;
+		}
+
+		public void DOKill()
+		{
+			if (tween != null) tween.KillNow(false);
+			tween = null;
+		}
+
+		void OnDestroy()
+		{
+			DOKill();
+		}
+	}
+}

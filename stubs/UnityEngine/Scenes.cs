@@ -1,0 +1,72 @@
+// Stand-in for UnityEngine.SceneManagement. There are no scene files: a scene named N is one
+// GameObject "N" carrying the MonoBehaviour class N. Loading (Single) first destroys every root
+// object that DontDestroyOnLoad did not keep. Loads requested during a frame happen at the start
+// of the next one.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.SceneManagement
+{
+	public enum LoadSceneMode { Single, Additive }
+
+	public struct Scene
+	{
+		readonly string sceneName;
+		internal Scene(string name) { sceneName = name; }
+		public string name => sceneName;
+		public bool IsValid() { return !string.IsNullOrEmpty(sceneName); }
+		public bool isLoaded => IsValid();
+		public GameObject[] GetRootGameObjects() { string n = sceneName; return Engine.Roots().FindAll(g => g.scene.name == n).ToArray(); }
+	}
+
+	public static class SceneManager
+	{
+		internal static string activeName = "";
+		static readonly List<(string name, LoadSceneMode mode, AsyncOperation op)> pending = new List<(string, LoadSceneMode, AsyncOperation)>();
+		public static event Action<Scene, LoadSceneMode> sceneLoaded;
+		public static int sceneCount => string.IsNullOrEmpty(activeName) ? 0 : 1;
+
+		public static Scene GetActiveScene() { return new Scene(activeName); }
+		public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
+		public static void LoadScene(string sceneName, LoadSceneMode mode) { LoadSceneAsync(sceneName, mode); }
+		public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
+		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
+		{
+			if (ScriptType(sceneName) == null)
+			{
+				Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
+				return null;
+			}
+			var op = new AsyncOperation { prog = 0.9f };
+			pending.Add((sceneName, mode, op));
+			return op;
+		}
+
+		static Type ScriptType(string name) { Type t = Resources.TypeByName(name); return t != null && typeof(MonoBehaviour).IsAssignableFrom(t) ? t : null; }
+
+		internal static void ProcessPending()
+		{
+			while (pending.Count > 0)
+			{
+				var p = pending[0];
+				pending.RemoveAt(0);
+				LoadNow(p.name, p.mode);
+				p.op.Finish();
+			}
+		}
+
+		internal static void LoadNow(string name, LoadSceneMode mode)
+		{
+			if (mode == LoadSceneMode.Single)
+			{
+				Engine.UnloadScene();
+				activeName = name;
+				Time.levelLoadTime = Time.time;
+			}
+			new GameObject(name).AddComponent(ScriptType(name));
+			sceneLoaded?.Invoke(new Scene(name), mode);
+		}
+
+		internal static void Reset() { activeName = ""; pending.Clear(); }
+	}
+}

@@ -1,0 +1,562 @@
+// Stand-in for UnityEngine.UI, UnityEngine.EventSystems and UnityEngine.Events: UI components as
+// state (nothing is drawn), UnityEvent, layout groups that place their children, and an
+// EventSystem that turns the Input mouse into pointer events (down/up/click/drag) on the topmost
+// raycast-target Graphic under it.
+using System;
+using System.Collections.Generic;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine
+{
+	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+	public enum HorizontalWrapMode { Wrap, Overflow }
+	public enum VerticalWrapMode { Truncate, Overflow }
+
+	[Serializable]
+	public class RectOffset
+	{
+		public int left, right, top, bottom;
+		public RectOffset() { }
+		public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
+		public int horizontal => left + right;
+		public int vertical => top + bottom;
+	}
+}
+
+namespace UnityEngine.Events
+{
+	public delegate void UnityAction();
+	public delegate void UnityAction<T0>(T0 arg0);
+	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+
+	/// <summary>Runtime listeners only; a clone gets an empty event, as Unity copies no runtime listeners.</summary>
+	[Serializable]
+	public abstract class UnityEventBase
+	{
+		internal readonly List<Delegate> calls = new List<Delegate>();
+		public void RemoveAllListeners() { calls.Clear(); }
+		public int GetPersistentEventCount() { return 0; }
+		protected void Add(Delegate d) { if (d != null) calls.Add(d); }
+		protected void Remove(Delegate d) { int i = calls.LastIndexOf(d); if (i >= 0) calls.RemoveAt(i); }
+	}
+	[Serializable]
+	public class UnityEvent : UnityEventBase
+	{
+		public void AddListener(UnityAction call) { Add(call); }
+		public void RemoveListener(UnityAction call) { Remove(call); }
+		public void Invoke() { foreach (UnityAction a in calls.ToArray()) a(); }
+	}
+	[Serializable]
+	public abstract class UnityEvent<T0> : UnityEventBase
+	{
+		public void AddListener(UnityAction<T0> call) { Add(call); }
+		public void RemoveListener(UnityAction<T0> call) { Remove(call); }
+		public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in calls.ToArray()) a(arg0); }
+	}
+	[Serializable]
+	public abstract class UnityEvent<T0, T1> : UnityEventBase
+	{
+		public void AddListener(UnityAction<T0, T1> call) { Add(call); }
+		public void RemoveListener(UnityAction<T0, T1> call) { Remove(call); }
+		public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> a in calls.ToArray()) a(arg0, arg1); }
+	}
+}
+
+namespace UnityEngine.EventSystems
+{
+	public interface IEventSystemHandler { }
+	public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+	public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+	public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
+	public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
+	public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+
+	public class UIBehaviour : MonoBehaviour
+	{
+		public virtual bool IsActive() { return isActiveAndEnabled; }
+		public bool IsDestroyed() { return destroyed; }
+	}
+
+	public class BaseEventData
+	{
+		public BaseEventData(EventSystem eventSystem) { } 
+		public GameObject selectedObject { get; set; }
+		public bool used { get; private set; }
+		public void Use() { used = true; }
+	}
+
+	public class PointerEventData : BaseEventData
+	{
+		public enum InputButton { Left, Right, Middle }
+		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+		public Vector2 position { get; set; }
+		public Vector2 delta { get; set; }
+		public Vector2 pressPosition { get; set; }
+		public InputButton button { get; set; }
+		public int pointerId { get; set; } = -1;
+		public int clickCount { get; set; }
+		public bool dragging { get; set; }
+		public GameObject pointerPress { get; set; }
+		public GameObject pointerDrag { get; set; }
+		public GameObject pointerEnter { get; set; }
+		public Camera pressEventCamera { get; set; }
+		public Camera enterEventCamera => pressEventCamera;
+	}
+
+	public abstract class BaseInputModule : UIBehaviour { }
+	public class StandaloneInputModule : BaseInputModule { }
+	public abstract class BaseRaycaster : UIBehaviour { }
+
+	/// <summary>Each frame: a press on the topmost raycast target sends OnPointerDown, a move of 10
+	/// pixels or more begins a drag (OnBeginDrag/OnDrag/OnEndDrag), a release sends OnPointerUp and,
+	/// without a drag and over the pressed handler, OnPointerClick.</summary>
+	public class EventSystem : UIBehaviour
+	{
+		public static EventSystem current { get; set; }
+		public int pixelDragThreshold { get; set; } = 10;
+		public GameObject currentSelectedGameObject { get; private set; }
+		public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
+		public bool IsPointerOverGameObject() { return Pick(Input.mousePosition, out _) != null; }
+		public bool IsPointerOverGameObject(int pointerId) { return IsPointerOverGameObject(); }
+
+		PointerEventData ev;
+		GameObject downGo, clickGo, dragGo;
+		Vector2 last;
+
+		void OnEnable() { if (current == null) current = this; }
+		void OnDisable() { if (current == this) current = null; }
+
+		void Update()
+		{
+			Vector2 p = Input.mousePosition;
+			if (Input.GetMouseButtonDown(0))
+			{
+				GameObject hit = Pick(p, out Camera cam);
+				ev = new PointerEventData(this) { position = p, pressPosition = p, pointerId = -1, pressEventCamera = cam, pointerEnter = hit };
+				downGo = Exec<IPointerDownHandler>(hit, h => h.OnPointerDown(ev));
+				clickGo = Handler<IPointerClickHandler>(hit);
+				dragGo = Handler<IDragHandler>(hit) ?? Handler<IBeginDragHandler>(hit) ?? Handler<IEndDragHandler>(hit);
+				ev.pointerPress = clickGo ?? downGo;
+				ev.pointerDrag = dragGo;
+				last = p;
+				SetSelectedGameObject(hit);
+			}
+			else if (ev != null && Input.GetMouseButton(0))
+			{
+				ev.position = p; ev.delta = p - last; last = p;
+				if (!ev.dragging && dragGo != null && (p - ev.pressPosition).magnitude >= pixelDragThreshold)
+				{
+					ev.dragging = true;
+					Exec<IBeginDragHandler>(dragGo, h => h.OnBeginDrag(ev));
+				}
+				if (ev.dragging && ev.delta != Vector2.zero) Exec<IDragHandler>(dragGo, h => h.OnDrag(ev));
+			}
+			if (ev != null && Input.GetMouseButtonUp(0))
+			{
+				ev.position = p; ev.delta = p - last;
+				Exec<IPointerUpHandler>(downGo, h => h.OnPointerUp(ev));
+				if (!ev.dragging && clickGo != null && Handler<IPointerClickHandler>(Pick(p, out _)) == clickGo)
+				{
+					ev.clickCount = 1;
+					Exec<IPointerClickHandler>(clickGo, h => h.OnPointerClick(ev));
+				}
+				if (ev.dragging) Exec<IEndDragHandler>(dragGo, h => h.OnEndDrag(ev));
+				ev = null;
+			}
+		}
+
+		/// <summary>The first object from g upwards with an active handler of T.</summary>
+		static GameObject Handler<T>(GameObject g)
+		{
+			for (Transform t = g == null ? null : g.transform; t != null; t = t.parent)
+				foreach (var h in t.GetComponents<T>()) if (!(h is Behaviour b) || b.isActiveAndEnabled) return t.gameObject;
+			return null;
+		}
+		static GameObject Exec<T>(GameObject g, Action<T> call)
+		{
+			g = Handler<T>(g);
+			if (g != null)
+				foreach (var h in g.GetComponents<T>())
+					if (!(h is Behaviour b) || b.isActiveAndEnabled)
+					{
+						try { call(h); } catch (Exception e) { Debug.LogException(e); }
+					}
+			return g;
+		}
+
+		/// <summary>The topmost active raycast-target Graphic under the screen point, over every root
+		/// canvas with a GraphicRaycaster (by sortingOrder), honouring Mask/RectMask2D clipping.</summary>
+		internal static GameObject Pick(Vector2 p, out Camera cam)
+		{
+			GameObject hit = null;
+			cam = null;
+			var canvases = new List<Canvas>(Object.FindObjectsOfType<Canvas>());
+			canvases.RemoveAll(c => !c.isRootCanvas || !c.enabled || c.GetComponent<UI.GraphicRaycaster>() == null);
+			canvases.Sort((a, b) => a.sortingOrder.CompareTo(b.sortingOrder));
+			foreach (var c in canvases)
+			{
+				Camera cc = c.renderMode == RenderMode.ScreenSpaceOverlay ? null : c.worldCamera;
+				if (Walk(c.transform, p, cc, ref hit)) cam = cc;
+			}
+			return hit;
+		}
+		static bool Walk(Transform t, Vector2 p, Camera cam, ref GameObject hit)
+		{
+			if (!t.gameObject.activeInHierarchy) return false;
+			var rt = (RectTransform)t;
+			bool inside = RectTransformUtility.RectangleContainsScreenPoint(rt, p, cam), found = false;
+			if (!inside && (t.GetComponent<UI.Mask>() is UI.Mask m && m.enabled || t.GetComponent<UI.RectMask2D>() is UI.RectMask2D r && r.enabled)) return false;
+			if (inside && t.GetComponent<UI.Graphic>() is UI.Graphic g && g.enabled && g.raycastTarget) { hit = t.gameObject; found = true; }
+			foreach (Transform ch in t) found |= Walk(ch, p, cam, ref hit);
+			return found;
+		}
+	}
+}
+
+namespace UnityEngine.UI
+{
+	public class Graphic : UIBehaviour
+	{
+		[SerializeField] Color m_Color = Color.white;
+		public virtual Color color { get { return m_Color; } set { m_Color = value; } }
+		public bool raycastTarget { get; set; } = true;
+		public virtual Material material { get; set; }
+		public RectTransform rectTransform => (RectTransform)transform;
+		public Canvas canvas => GetComponentInParent<Canvas>();
+		public virtual void SetNativeSize() { }
+		public void SetAllDirty() { }
+		public void SetVerticesDirty() { }
+		public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { var c = m_Color; c.a = alpha; m_Color = c; }
+		public void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha) { m_Color = targetColor; }
+	}
+
+	public class MaskableGraphic : Graphic
+	{
+		public bool maskable { get; set; } = true;
+	}
+
+	public class Image : MaskableGraphic
+	{
+		public enum Type { Simple, Sliced, Tiled, Filled }
+		public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
+		float fill = 1f;
+		public Sprite sprite { get; set; }
+		Sprite over;
+		public Sprite overrideSprite { get { return over != null ? over : sprite; } set { over = value; } }
+		public Type type { get; set; }
+		public FillMethod fillMethod { get; set; } = FillMethod.Radial360;
+		public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); } }
+		public int fillOrigin { get; set; }
+		public bool fillClockwise { get; set; } = true;
+		public bool fillCenter { get; set; } = true;
+		public bool preserveAspect { get; set; }
+		public override void SetNativeSize() { if (overrideSprite != null) rectTransform.sizeDelta = overrideSprite.rect.size; }
+	}
+
+	public class RawImage : MaskableGraphic
+	{
+		public Texture texture { get; set; }
+	}
+
+	public class Text : MaskableGraphic
+	{
+		string txt = "";
+		public virtual string text { get { return txt; } set { txt = value ?? ""; } }
+		public Font font { get; set; }
+		public int fontSize { get; set; } = 14;
+		public FontStyle fontStyle { get; set; }
+		public TextAnchor alignment { get; set; }
+		public bool supportRichText { get; set; } = true;
+		public bool resizeTextForBestFit { get; set; }
+		public int resizeTextMinSize { get; set; } = 10;
+		public int resizeTextMaxSize { get; set; } = 40;
+		public float lineSpacing { get; set; } = 1f;
+		public HorizontalWrapMode horizontalOverflow { get; set; }
+		public VerticalWrapMode verticalOverflow { get; set; }
+		public float preferredWidth => txt.Length * fontSize * 0.5f;
+		public float preferredHeight => fontSize * lineSpacing * (1 + txt.Split('\n').Length - 1);
+	}
+
+	public class Selectable : UIBehaviour
+	{
+		public enum Transition { None, ColorTint, SpriteSwap, Animation }
+		bool inter = true;
+		public bool interactable { get { return inter; } set { inter = value; } }
+		public Graphic targetGraphic { get; set; }
+		public Transition transition { get; set; } = Transition.ColorTint;
+		public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
+		public virtual bool IsInteractable() { return inter; }
+		public virtual void Select() { EventSystem.current?.SetSelectedGameObject(gameObject); }
+	}
+
+	public class Button : Selectable, IPointerClickHandler
+	{
+		[Serializable] public class ButtonClickedEvent : UnityEvent { }
+		public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+		public virtual void OnPointerClick(PointerEventData eventData) { if (IsActive() && IsInteractable()) onClick.Invoke(); }
+	}
+
+	public class InputField : Selectable
+	{
+		[Serializable] public class SubmitEvent : UnityEvent<string> { }
+		[Serializable] public class OnChangeEvent : UnityEvent<string> { }
+		public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
+		string txt = "";
+		public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
+		public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
+		public Text textComponent { get; set; }
+		public Graphic placeholder { get; set; }
+		public int characterLimit { get; set; }
+		public ContentType contentType { get; set; }
+		public bool readOnly { get; set; }
+		public bool isFocused => false;
+		public string text
+		{
+			get { return txt; }
+			set
+			{
+				value = value ?? "";
+				if (characterLimit > 0 && value.Length > characterLimit) value = value.Substring(0, characterLimit);
+				if (value == txt) return;
+				txt = value;
+				if (textComponent != null) textComponent.text = value;
+				onValueChanged.Invoke(value);
+			}
+		}
+		public void ActivateInputField() { }
+		public void DeactivateInputField() { }
+	}
+
+	public class Mask : UIBehaviour { public bool showMaskGraphic { get; set; } = true; }
+	public class RectMask2D : UIBehaviour { }
+
+	/// <summary>Drags move the content; the normalized positions map the content's edge within the
+	/// viewport (0 = left/bottom, 1 = right/top). No inertia; the content is kept in bounds.</summary>
+	public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
+	{
+		public enum MovementType { Unrestricted, Elastic, Clamped }
+		[Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
+		public RectTransform content { get; set; }
+		public RectTransform viewport { get; set; }
+		public bool horizontal { get; set; } = true;
+		public bool vertical { get; set; } = true;
+		public MovementType movementType { get; set; } = MovementType.Elastic;
+		public bool inertia { get; set; } = true;
+		public float elasticity { get; set; } = 0.1f;
+		public float decelerationRate { get; set; } = 0.135f;
+		public float scrollSensitivity { get; set; } = 1f;
+		public Vector2 velocity { get; set; }
+		public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
+		RectTransform View => viewport != null ? viewport : (RectTransform)transform;
+
+		// Content min edge and hidden length along an axis, in the viewport's local space.
+		void Bounds(int axis, out float contentMin, out float hidden, out float viewMin)
+		{
+			Rect v = View.rect, c = content.rect;
+			Vector3 a = View.InverseTransformPoint(content.TransformPoint(new Vector3(c.xMin, c.yMin))), b = View.InverseTransformPoint(content.TransformPoint(new Vector3(c.xMax, c.yMax)));
+			contentMin = Mathf.Min(a[axis], b[axis]);
+			hidden = Mathf.Abs(b[axis] - a[axis]) - (axis == 0 ? v.width : v.height);
+			viewMin = axis == 0 ? v.xMin : v.yMin;
+		}
+		float GetNormalized(int axis)
+		{
+			if (content == null) return 0f;
+			Bounds(axis, out float cmin, out float hidden, out float vmin);
+			if (hidden <= 0.001f) return vmin > cmin ? 1f : 0f;
+			return (vmin - cmin) / hidden;
+		}
+		void SetNormalized(int axis, float value)
+		{
+			if (content == null) return;
+			Bounds(axis, out float cmin, out float hidden, out float vmin);
+			float shift = (vmin - value * Mathf.Max(0f, hidden)) - cmin;
+			if (Mathf.Abs(shift) < 1e-5f) return;
+			Vector3 d = Vector3.zero;
+			d[axis] = shift;
+			content.position += View.TransformVector(d);
+			onValueChanged.Invoke(normalizedPosition);
+		}
+		public float horizontalNormalizedPosition { get { return GetNormalized(0); } set { SetNormalized(0, value); } }
+		public float verticalNormalizedPosition { get { return GetNormalized(1); } set { SetNormalized(1, value); } }
+		public Vector2 normalizedPosition { get { return new Vector2(GetNormalized(0), GetNormalized(1)); } set { SetNormalized(0, value.x); SetNormalized(1, value.y); } }
+		public void StopMovement() { velocity = Vector2.zero; }
+
+		public virtual void OnBeginDrag(PointerEventData eventData) { velocity = Vector2.zero; }
+		public virtual void OnDrag(PointerEventData eventData)
+		{
+			if (content == null || !IsActive()) return;
+			var parent = (RectTransform)content.parent;
+			if (!RectTransformUtility.ScreenPointToLocalPointInRectangle(parent, eventData.position, eventData.pressEventCamera, out Vector2 now)
+				|| !RectTransformUtility.ScreenPointToLocalPointInRectangle(parent, eventData.position - eventData.delta, eventData.pressEventCamera, out Vector2 before)) return;
+			Vector2 d = now - before;
+			if (!horizontal) d.x = 0;
+			if (!vertical) d.y = 0;
+			content.localPosition += (Vector3)d;
+			if (movementType == MovementType.Clamped) Clamp();
+			onValueChanged.Invoke(normalizedPosition);
+		}
+		public virtual void OnEndDrag(PointerEventData eventData) { if (movementType != MovementType.Unrestricted) Clamp(); }
+		void Clamp()
+		{
+			if (horizontal) SetNormalized(0, Mathf.Clamp01(GetNormalized(0)));
+			if (vertical) SetNormalized(1, Mathf.Clamp01(GetNormalized(1)));
+		}
+	}
+
+	public class CanvasScaler : UIBehaviour
+	{
+		public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
+		public enum ScreenMatchMode { MatchWidthOrHeight, Expand, Shrink }
+		public ScaleMode uiScaleMode { get; set; }
+		public ScreenMatchMode screenMatchMode { get; set; }
+		public Vector2 referenceResolution { get; set; } = new Vector2(800, 600);
+		public float matchWidthOrHeight { get; set; }
+		public float scaleFactor { get; set; } = 1f;
+		public float referencePixelsPerUnit { get; set; } = 100f;
+		internal float Factor()
+		{
+			if (uiScaleMode != ScaleMode.ScaleWithScreenSize) return scaleFactor;
+			float w = Mathf.Log(Screen.width / referenceResolution.x) / Mathf.Log(2), h = Mathf.Log(Screen.height / referenceResolution.y) / Mathf.Log(2);
+			return Mathf.Pow(2f, Mathf.Lerp(w, h, matchWidthOrHeight));
+		}
+	}
+
+	public class GraphicRaycaster : BaseRaycaster
+	{
+		public enum BlockingObjects { None, TwoD, ThreeD, All }
+		public bool ignoreReversedGraphics { get; set; } = true;
+		public BlockingObjects blockingObjects { get; set; }
+	}
+
+	public class LayoutElement : UIBehaviour
+	{
+		public bool ignoreLayout { get; set; }
+	}
+
+	public class ContentSizeFitter : UIBehaviour
+	{
+		public enum FitMode { Unconstrained, MinSize, PreferredSize }
+		public FitMode horizontalFit { get; set; }
+		public FitMode verticalFit { get; set; }
+	}
+
+	/// <summary>Places the active children (by their own sizes) once a frame after Update; a
+	/// ContentSizeFitter with PreferredSize on the same object is sized to fit them first.</summary>
+	public abstract class LayoutGroup : UIBehaviour, ITick
+	{
+		public RectOffset padding { get; set; } = new RectOffset();
+		public TextAnchor childAlignment { get; set; }
+		void ITick.Activated() { }
+		void ITick.Tick() { Layout(); }
+
+		protected List<RectTransform> Children()
+		{
+			var l = new List<RectTransform>();
+			foreach (Transform t in transform)
+				if (t.gameObject.activeSelf && !(t.GetComponent<LayoutElement>() is LayoutElement e && e.ignoreLayout)) l.Add((RectTransform)t);
+			return l;
+		}
+		protected float AlignX => (int)childAlignment % 3 / 2f;
+		protected float AlignY => 1f - (int)childAlignment / 3 / 2f;
+		/// <summary>Total size the children need (padding included).</summary>
+		protected abstract Vector2 Needed(List<RectTransform> kids);
+		protected abstract void Place(List<RectTransform> kids, Rect inner);
+
+		public void Layout()
+		{
+			var kids = Children();
+			var rt = (RectTransform)transform;
+			if (GetComponent<ContentSizeFitter>() is ContentSizeFitter f && f.enabled)
+			{
+				Vector2 need = Needed(kids), s = rt.sizeDelta;
+				if (f.horizontalFit == ContentSizeFitter.FitMode.PreferredSize) s.x = need.x;
+				if (f.verticalFit == ContentSizeFitter.FitMode.PreferredSize) s.y = need.y;
+				rt.sizeDelta = s;
+			}
+			Rect r = rt.rect;
+			Place(kids, new Rect(r.xMin + padding.left, r.yMin + padding.bottom, r.width - padding.horizontal, r.height - padding.vertical));
+		}
+
+		/// <summary>Puts a child of the given size with its rect's min corner at (x, y).</summary>
+		protected static void Put(RectTransform c, float x, float y)
+		{
+			Vector2 s = c.rect.size, p = c.pivot;
+			c.localPosition = new Vector3(x + s.x * p.x, y + s.y * p.y, c.localPosition.z);
+		}
+	}
+
+	public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
+	{
+		public float spacing { get; set; }
+		public bool childForceExpandWidth { get; set; }
+		public bool childForceExpandHeight { get; set; }
+		public bool childControlWidth { get; set; }
+		public bool childControlHeight { get; set; }
+		protected abstract int Axis { get; }
+
+		protected override Vector2 Needed(List<RectTransform> kids)
+		{
+			int a = Axis;
+			float main = 0, cross = 0;
+			foreach (var k in kids) { Vector2 s = k.rect.size; main += s[a]; cross = Mathf.Max(cross, s[1 - a]); }
+			main += spacing * Mathf.Max(0, kids.Count - 1);
+			var pad = new Vector2(padding.horizontal, padding.vertical);
+			return a == 0 ? new Vector2(main, cross) + pad : new Vector2(cross, main) + pad;
+		}
+		protected override void Place(List<RectTransform> kids, Rect inner)
+		{
+			int a = Axis;
+			bool expand = a == 0 ? childForceExpandWidth : childForceExpandHeight;
+			float avail = inner.size[a], used = Needed(kids)[a] - (a == 0 ? padding.horizontal : padding.vertical);
+			float extra = expand && kids.Count > 0 ? Mathf.Max(0, avail - used) / kids.Count : 0;
+			float align = a == 0 ? AlignX : 1f - AlignY;
+			float pos = expand ? 0 : (avail - used) * align;
+			foreach (var k in kids)
+			{
+				Vector2 s = k.rect.size;
+				float slot = s[a] + extra, crossSpace = inner.size[1 - a] - s[1 - a];
+				float m = pos + (slot - s[a]) * align, c = crossSpace * (a == 0 ? AlignY : AlignX);
+				if (a == 0) Put(k, inner.xMin + m, inner.yMin + c);
+				else Put(k, inner.xMin + c, inner.yMax - m - s.y);
+				pos += slot + spacing;
+			}
+		}
+	}
+	public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { protected override int Axis => 0; }
+	public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { protected override int Axis => 1; }
+
+	public class GridLayoutGroup : LayoutGroup
+	{
+		public enum Constraint { Flexible, FixedColumnCount, FixedRowCount }
+		public Vector2 cellSize { get; set; } = new Vector2(100, 100);
+		public Vector2 spacing { get; set; }
+		public Constraint constraint { get; set; }
+		public int constraintCount { get; set; } = 2;
+		int Columns(int n, float width)
+		{
+			if (constraint == Constraint.FixedColumnCount) return Math.Max(1, constraintCount);
+			if (constraint == Constraint.FixedRowCount) return Math.Max(1, (n + constraintCount - 1) / Math.Max(1, constraintCount));
+			return Math.Max(1, (int)((width + spacing.x + 0.001f) / (cellSize.x + spacing.x)));
+		}
+		protected override Vector2 Needed(List<RectTransform> kids)
+		{
+			int cols = Columns(kids.Count, ((RectTransform)transform).rect.width - padding.horizontal), rows = (kids.Count + cols - 1) / cols;
+			cols = Math.Min(cols, Math.Max(1, kids.Count));
+			return new Vector2(cols * cellSize.x + (cols - 1) * spacing.x + padding.horizontal, rows * cellSize.y + Math.Max(0, rows - 1) * spacing.y + padding.vertical);
+		}
+		protected override void Place(List<RectTransform> kids, Rect inner)
+		{
+			int cols = Columns(kids.Count, inner.width);
+			Vector2 need = Needed(kids) - new Vector2(padding.horizontal, padding.vertical);
+			float x0 = inner.xMin + (inner.width - need.x) * AlignX, y0 = inner.yMax - (inner.height - need.y) * (1f - AlignY);
+			for (int i = 0; i < kids.Count; i++)
+			{
+				kids[i].sizeDelta = cellSize;
+				Put(kids[i], x0 + (i % cols) * (cellSize.x + spacing.x), y0 - (i / cols) * (cellSize.y + spacing.y) - cellSize.y);
+			}
+		}
+	}
+}

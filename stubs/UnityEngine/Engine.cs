@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq.Expressions;
 using System.Reflection;
 
 namespace UnityEngine
@@ -29,7 +30,7 @@ namespace UnityEngine
 		internal static readonly List<Component> ticking = new List<Component>(); // ITick engine components
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
-		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+		static readonly Dictionary<string, Dictionary<Type, Handler>> methods = new Dictionary<string, Dictionary<Type, Handler>>();
 		static double fixedAccum;
 
 		static string FindRoot()
@@ -55,8 +56,9 @@ namespace UnityEngine
 			for (int i = 0; i < frames; i++) Step();
 		}
 
-		/// <summary>One frame: time, scene loads, fixed steps with physics, Start/Update, animations,
-		/// coroutines, tweens, LateUpdate, end-of-frame coroutines, layout, pending destroys.</summary>
+		/// <summary>One frame: time and input, pending scene loads, fixed steps (FixedUpdate, physics,
+		/// WaitForFixedUpdate), Start/Update, engine components (animations, particles, sounds,
+		/// canvases, layout groups), coroutines, tweens, LateUpdate, WaitForEndOfFrame, destroys.</summary>
 		public static void Step()
 		{
 			Time.Advance();
@@ -70,7 +72,6 @@ namespace UnityEngine
 				if (n * Time.fixedDeltaTime >= Time.maximumDeltaTime) { fixedAccum = 0; break; }
 				fixedAccum -= Time.fixedDeltaTime;
 				Time.inFixed = true;
-				Time.fixedTime += Time.fixedDeltaTime;
 				Broadcast("FixedUpdate");
 				try { Physics2D.Simulate(Time.fixedDeltaTime); } catch (Exception e) { Debug.LogException(e); }
 				RunCoroutines(typeof(WaitForFixedUpdate));
@@ -85,7 +86,7 @@ namespace UnityEngine
 			if (OnTweenStep != null) Guard(OnTweenStep);
 			Broadcast("LateUpdate");
 			RunCoroutines(typeof(WaitForEndOfFrame));
-			FlushDestroys(false);
+			FlushDestroys();
 			behaviours.RemoveAll(b => b.destroyed);
 			objects.RemoveAll(g => g.destroyed);
 			ticking.RemoveAll(c => c.destroyed);
@@ -98,7 +99,7 @@ namespace UnityEngine
 			foreach (var g in objects) MarkDestroyed(g);
 			objects.Clear(); behaviours.Clear(); ticking.Clear(); coroutines.Clear(); destroyQueue.Clear();
 			fixedAccum = 0;
-			Time.Reset(); Input.Reset(); Random.Reset(); Resources.ClearCache();
+			Time.Reset(); Input.Reset(); Random.Reset(); Resources.ClearCache(); Camera.all.Clear();
 			SceneManagement.SceneManager.Reset();
 			Application.Reset();
 			OnReset?.Invoke();
@@ -127,11 +128,12 @@ namespace UnityEngine
 		internal static List<Object> Find(Type t)
 		{
 			var l = new List<Object>();
-			foreach (var g in objects) if (!g.destroyed && g.activeInHierarchy)
-				{
-					if (t.IsInstanceOfType(g)) l.Add(g);
-					foreach (var c in g.components) if (t.IsInstanceOfType(c) && !c.destroyed) l.Add(c);
-				}
+			foreach (var g in objects)
+			{
+				if (g.destroyed) continue;
+				if (t.IsInstanceOfType(g) && g.activeInHierarchy) l.Add(g);
+				foreach (var c in g.components) if (t.IsInstanceOfType(c) && !c.destroyed && g.activeInHierarchy) l.Add(c);
+			}
 			return l;
 		}
 
@@ -182,31 +184,49 @@ namespace UnityEngine
 		static void StopCoroutines(MonoBehaviour b) { foreach (var co in coroutines) if (co.owner == b) co.done = true; }
 
 		// ---------------- messages ----------------
-		/// <summary>The named method on the most derived type, private ones of base classes included.</summary>
-		internal static MethodInfo FindMethod(Type type, string name)
+		/// <summary>A message method and a compiled call of it (argument converted to its parameter).</summary>
+		internal sealed class Handler
 		{
-			if (methods.TryGetValue((type, name), out var m)) return m;
+			internal MethodInfo method;
+			internal Type param;
+			internal Func<MonoBehaviour, object, object> call;
+		}
+
+		/// <summary>The named method on the most derived type, private ones of base classes included.</summary>
+		internal static MethodInfo FindMethod(Type type, string name) { return Lookup(type, name)?.method; }
+
+		static Handler Lookup(Type type, string name)
+		{
+			if (!methods.TryGetValue(name, out var byType)) methods[name] = byType = new Dictionary<Type, Handler>();
+			if (byType.TryGetValue(type, out var h)) return h;
+			MethodInfo m = null;
 			for (var t = type; m == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 				foreach (var mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					if (mi.Name == name && mi.GetParameters().Length <= 1 && !mi.ContainsGenericParameters) { m = mi; break; }
-			return methods[(type, name)] = m;
+			if (m != null)
+			{
+				var ps = m.GetParameters();
+				var b = Expression.Parameter(typeof(MonoBehaviour));
+				var a = Expression.Parameter(typeof(object));
+				Expression call = Expression.Call(Expression.Convert(b, m.DeclaringType), m, ps.Length == 0 ? new Expression[0] : new[] { Expression.Convert(a, ps[0].ParameterType) });
+				Expression body = m.ReturnType == typeof(void) ? Expression.Block(call, Expression.Constant(null)) : (Expression)Expression.Convert(call, typeof(object));
+				h = new Handler { method = m, param = ps.Length == 0 ? null : ps[0].ParameterType, call = Expression.Lambda<Func<MonoBehaviour, object, object>>(body, b, a).Compile() };
+			}
+			return byType[type] = h;
 		}
 
 		/// <summary>Calls the message if the behaviour has it; an IEnumerator result runs as a coroutine.
 		/// Exceptions are logged. Returns whether a method was found.</summary>
 		internal static bool Call(MonoBehaviour b, string msg, object arg)
 		{
-			MethodInfo m = FindMethod(b.GetType(), msg);
-			if (m == null) return false;
+			Handler h = Lookup(b.GetType(), msg);
+			if (h == null) return false;
 			try
 			{
-				var ps = m.GetParameters();
-				if (ps.Length == 1 && arg is IConvertible && ps[0].ParameterType.IsPrimitive && !ps[0].ParameterType.IsInstanceOfType(arg))
-					arg = Convert.ChangeType(arg, ps[0].ParameterType);
-				object r = m.Invoke(b, ps.Length == 0 ? null : new[] { arg });
-				if (r is IEnumerator e && Alive(b) && b.go.activeInHierarchy) b.StartCoroutine(e);
+				if (h.param != null && !h.param.IsInstanceOfType(arg))
+					arg = arg is IConvertible && h.param.IsPrimitive ? Convert.ChangeType(arg, h.param) : h.param.IsValueType ? Activator.CreateInstance(h.param) : null;
+				if (h.call(b, arg) is IEnumerator e && Alive(b) && b.go.activeInHierarchy) b.StartCoroutine(e);
 			}
-			catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
 			catch (Exception e) { Debug.LogException(e); }
 			return true;
 		}
@@ -221,10 +241,12 @@ namespace UnityEngine
 			return n;
 		}
 
+		/// <summary>Calls the per-frame message on every started, active and enabled behaviour; the
+		/// lookup per type is cached so behaviours without the method cost little.</summary>
 		static void Broadcast(string msg)
 		{
 			foreach (var b in behaviours.ToArray())
-				if (b.started && Alive(b) && b.isActiveAndEnabled) Call(b, msg, null);
+				if (Lookup(b.GetType(), msg) != null && b.started && Alive(b) && b.isActiveAndEnabled) Call(b, msg, null);
 		}
 
 		// ---------------- coroutines ----------------
@@ -290,11 +312,12 @@ namespace UnityEngine
 		// ---------------- destruction ----------------
 		internal static void QueueDestroy(Object o, float at) { destroyQueue.Add(new KeyValuePair<Object, float>(o, at)); }
 
-		static void FlushDestroys(bool all)
+		/// <summary>Destroys the queued objects that are due, and those their OnDestroy queues.</summary>
+		static void FlushDestroys()
 		{
 			for (int guard = 0; guard < 100 && destroyQueue.Count > 0; guard++)
 			{
-				var due = destroyQueue.FindAll(p => all || p.Value <= Time.time);
+				var due = destroyQueue.FindAll(p => p.Value <= Time.time);
 				if (due.Count == 0) return;
 				destroyQueue.RemoveAll(p => due.Contains(p));
 				foreach (var p in due) DestroyNow(p.Key, true);
@@ -352,7 +375,7 @@ namespace UnityEngine
 		internal static void UnloadScene()
 		{
 			foreach (var g in Roots()) if (!g.keep) DestroyNow(g, true);
-			FlushDestroys(true);
+			FlushDestroys();
 		}
 	}
 
@@ -362,18 +385,12 @@ namespace UnityEngine
 		static float dt, udt;
 		public static float time { get; private set; }
 		public static float unscaledTime { get; private set; }
-		public static float realtimeSinceStartup { get; private set; }
-		public static float timeSinceLevelLoad => time - levelLoadTime;
-		internal static float levelLoadTime;
-		public static float fixedTime { get; internal set; }
 		public static int frameCount { get; private set; }
 		public static float timeScale { get; set; } = 1f;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float maximumDeltaTime { get; set; } = 0.3333333f;
+		internal const float maximumDeltaTime = 0.3333333f;
 		public static float deltaTime => inFixed ? fixedDeltaTime : dt;
 		public static float unscaledDeltaTime => udt;
-		public static float smoothDeltaTime => dt;
-		public static float fixedUnscaledDeltaTime => fixedDeltaTime;
 
 		internal static void Advance()
 		{
@@ -381,12 +398,11 @@ namespace UnityEngine
 			udt = 1f / 60f;
 			dt = udt * timeScale;
 			unscaledTime += udt;
-			realtimeSinceStartup += udt;
 			time += dt;
 		}
 		internal static void Reset()
 		{
-			time = unscaledTime = realtimeSinceStartup = fixedTime = levelLoadTime = dt = udt = 0;
+			time = unscaledTime = dt = udt = 0;
 			frameCount = 0;
 			timeScale = 1f;
 			fixedDeltaTime = 0.02f;
@@ -397,26 +413,12 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Engine.Log(Str(message)); }
-		public static void Log(object message, Object context) { Log(message); }
-		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 		public static void LogWarning(object message) { Engine.Log("Warning: " + Str(message)); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
-		public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
 		public static void LogError(object message) { Engine.Log("Error: " + Str(message)); }
-		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
 		public static void LogException(Exception exception) { Engine.Log("Exception: " + exception); }
-		public static void LogException(Exception exception, Object context) { LogException(exception); }
-		public static void Assert(bool condition) { if (!condition) LogError("Assertion failed"); }
-		public static void Assert(bool condition, object message) { if (!condition) LogError(message); }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f) { }
-		public static bool isDebugBuild => true;
 		static string Str(object m) { return m == null ? "Null" : m.ToString(); }
 	}
 
-	public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, Mouse0 = 323, Mouse1 = 324 }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public struct Touch { public int fingerId; public Vector2 position, deltaPosition; public TouchPhase phase; }
 
 	/// <summary>One mouse the host sets with SetMouse; the button edges are derived once a frame.</summary>
 	public static class Input
@@ -424,19 +426,9 @@ namespace UnityEngine
 		static Vector3 pos;
 		static bool held, wasHeld, down, up, setHeld;
 		public static Vector3 mousePosition => pos;
-		public static int touchCount => 0;
-		public static bool touchSupported => false;
-		public static bool multiTouchEnabled { get; set; }
-		public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
 		public static bool GetMouseButton(int button) { return button == 0 && held; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
-		public static bool GetKey(KeyCode key) { return false; }
-		public static bool GetKeyDown(KeyCode key) { return false; }
-		public static bool GetKeyUp(KeyCode key) { return false; }
-		public static bool GetKeyDown(string key) { return false; }
-		public static bool anyKeyDown => down;
-		public static float GetAxis(string axis) { return 0f; }
 
 		/// <summary>For the host: the mouse position in screen pixels (from bottom-left) and whether
 		/// the left button is held; the next frame sees the down/up edge.</summary>
@@ -455,20 +447,8 @@ namespace UnityEngine
 	{
 		public static int width => 720;
 		public static int height => 1280;
-		public static float dpi => 320f;
-		public static int sleepTimeout { get; set; }
-		public static bool fullScreen { get; set; } = true;
-		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
-		public static Resolution currentResolution => new Resolution { width = 720, height = 1280, refreshRate = 60 };
-		public static void SetResolution(int w, int h, bool full) { }
 	}
-	public struct Resolution { public int width, height, refreshRate; }
-	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
-	public static class SleepTimeout { public const int NeverSleep = -1, SystemSetting = -2; }
 
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
-	public enum SystemLanguage { Chinese = 6, English = 10, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
 	public static class Application
 	{
@@ -485,61 +465,17 @@ namespace UnityEngine
 			}
 		}
 		public static string streamingAssetsPath => Path.Combine(Engine.ProjectRoot, "Assets", "StreamingAssets");
-		public static string dataPath => Path.Combine(Engine.ProjectRoot, "Assets");
-		public static string temporaryCachePath => Path.Combine(persistentDataPath, "Cache");
-		public static RuntimePlatform platform => RuntimePlatform.Android;
-		public static bool isEditor => false;
-		public static bool isMobilePlatform => true;
-		public static bool isPlaying => true;
-		public static bool isFocused { get; internal set; } = true;
 		public static string version => "1.0";
 		public static string identifier => "com.example.game";
-		public static string productName => "Game";
-		public static string companyName => "Company";
-		public static string unityVersion => "2017.4";
-		public static SystemLanguage systemLanguage => SystemLanguage.English;
-		public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
-		public static int targetFrameRate { get; set; } = -1;
-		public static bool runInBackground { get; set; }
-		public static event Action<string, string, LogType> logMessageReceived;
 		public static void OpenURL(string url) { lastOpenedURL = url; Debug.Log("OpenURL: " + url); }
 		public static void Quit() { Debug.Log("Application.Quit"); }
 		internal static void Reset() { lastOpenedURL = null; }
 	}
-	public enum LogType { Error, Assert, Warning, Log, Exception }
 
 	public static class Handheld { public static void Vibrate() { Debug.Log("Vibrate"); } }
 
-	public static class SystemInfo
-	{
-		public static string deviceUniqueIdentifier => "00000000-0000-0000-0000-000000000000";
-		public static string deviceModel => "StandIn";
-		public static string deviceName => "StandIn";
-		public static string operatingSystem => Environment.OSVersion.ToString();
-		public static int systemMemorySize => 4096;
-	}
-
 	// ---------------- attributes ----------------
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int min, int max) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class MultilineAttribute : Attribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public sealed class RequireComponent : Attribute
-	{
-		public Type m_Type0, m_Type1;
-		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
-	}
-	[AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } public AddComponentMenu(string menuName, int order) { } }
-	[AttributeUsage(AttributeTargets.Method, AllowMultiple = true)] public sealed class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
-	[AttributeUsage(AttributeTargets.Method)] public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute { }
 }
 
 namespace UnityEngine.Assertions
@@ -548,8 +484,5 @@ namespace UnityEngine.Assertions
 	public static class Assert
 	{
 		public static void IsTrue(bool condition, string message = null) { if (!condition) Debug.LogError("Assertion failed. " + message); }
-		public static void IsFalse(bool condition, string message = null) { IsTrue(!condition, message); }
-		public static void IsNotNull(object value, string message = null) { IsTrue(value != null && !(value is Object o && o == null), message); }
-		public static void AreEqual<T>(T expected, T actual, string message = null) { IsTrue(Equals(expected, actual), message + " Expected: " + expected + " Actual: " + actual); }
 	}
 }

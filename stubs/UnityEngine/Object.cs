@@ -8,7 +8,6 @@ using System.Reflection;
 namespace UnityEngine
 {
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum HideFlags { None = 0, HideAndDontSave = 61, DontSave = 52 }
 
 	public class Object
 	{
@@ -17,8 +16,6 @@ namespace UnityEngine
 		internal string objName = "";
 		int id = ++nextId;
 		public virtual string name { get { return objName; } set { objName = value; } }
-		public HideFlags hideFlags { get; set; }
-		public int GetInstanceID() { return id; }
 		internal Object Copy() { var o = (Object)MemberwiseClone(); o.id = ++nextId; o.destroyed = false; return o; }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 		public override bool Equals(object o) { return o is Object x ? this == x : o == null && destroyed; }
@@ -29,14 +26,10 @@ namespace UnityEngine
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 		public static implicit operator bool(Object o) { return Alive(o); }
 
-		public static T Instantiate<T>(T original) where T : Object { return (T)Clones.Clone(original, null, false, null, null); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Clones.Clone(original, parent, false, null, null); }
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Clones.Clone(original, parent, worldPositionStays, null, null); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Clones.Clone(original, null, false, position, rotation); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Clones.Clone(original, parent, false, position, rotation); }
-		public static Object Instantiate(Object original) { return Clones.Clone(original, null, false, null, null); }
-		public static Object Instantiate(Object original, Transform parent) { return Clones.Clone(original, parent, false, null, null); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clones.Clone(original, null, false, position, rotation); }
+		public static T Instantiate<T>(T original) where T : Object { return (T)Clones.Clone(original, null); }
+		/// <summary>The clone keeps the original's local position, rotation and scale under parent.</summary>
+		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Clones.Clone(original, parent); }
+		public static Object Instantiate(Object original) { return Clones.Clone(original, null); }
 
 		/// <summary>Takes effect at the end of the frame (or t scaled seconds later).</summary>
 		public static void Destroy(Object obj, float t = 0f) { if (Alive(obj)) Engine.QueueDestroy(obj, Time.time + t); }
@@ -48,10 +41,8 @@ namespace UnityEngine
 			if (go.transform.parent != null) Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects.");
 			else go.keep = true;
 		}
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-		public static Object FindObjectOfType(Type t) { foreach (var o in Engine.Find(t)) return o; return null; }
+		public static T FindObjectOfType<T>() where T : Object { foreach (var o in Engine.Find(typeof(T))) return (T)o; return null; }
 		public static T[] FindObjectsOfType<T>() where T : Object { return Engine.Find(typeof(T)).ConvertAll(o => (T)o).ToArray(); }
-		public static Object[] FindObjectsOfType(Type t) { return Engine.Find(t).ToArray(); }
 	}
 
 	public sealed class GameObject : Object
@@ -77,12 +68,10 @@ namespace UnityEngine
 		public Transform transform => tr;
 		public GameObject gameObject => this;
 		public int layer { get; set; }
-		public bool isStatic { get; set; }
 		public string tag { get { return tagName; } set { tagName = string.IsNullOrEmpty(value) ? "Untagged" : value; } }
 		public bool CompareTag(string t) { return tagName == t; }
 		public bool activeSelf => active;
 		public bool activeInHierarchy => active && (tr.parentT == null || tr.parentT.go.activeInHierarchy);
-		public SceneManagement.Scene scene => new SceneManagement.Scene(keep ? "DontDestroyOnLoad" : SceneManagement.SceneManager.activeName);
 
 		public void SetActive(bool value)
 		{
@@ -96,9 +85,6 @@ namespace UnityEngine
 		public Component AddComponent(Type type)
 		{
 			if (typeof(Transform).IsAssignableFrom(type)) return tr;
-			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (var req in new[] { rc.m_Type0, rc.m_Type1 })
-					if (req != null && GetComponent(req) == null) AddComponent(req);
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.go = this;
 			components.Add(c);
@@ -109,13 +95,9 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 		public Component GetComponent(Type type) { foreach (var c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c; return null; }
-		public Component GetComponent(string type) { foreach (var c in components) if (c.GetType().Name == type && !c.destroyed) return c; return null; }
-		public T[] GetComponents<T>() { var l = new List<T>(); GetComponents(l); return l.ToArray(); }
-		public void GetComponents<T>(List<T> result) { result.Clear(); foreach (var c in components) if (c is T t && !c.destroyed) result.Add(t); }
-		public Component[] GetComponents(Type type) { return components.FindAll(c => type.IsInstanceOfType(c) && !c.destroyed).ToArray(); }
+		public T[] GetComponents<T>() { var l = new List<T>(); foreach (var c in components) if (c is T t && !c.destroyed) l.Add(t); return l.ToArray(); }
 
 		public T GetComponentInChildren<T>(bool includeInactive = false) { var a = GetComponentsInChildren<T>(includeInactive); return a.Length > 0 ? a[0] : default(T); }
-		public Component GetComponentInChildren(Type type, bool includeInactive = false) { var l = new List<Component>(); Collect(type, includeInactive, l, true); return l.Count > 0 ? l[0] : null; }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
 			var l = new List<Component>();
@@ -129,27 +111,11 @@ namespace UnityEngine
 			foreach (var ch in tr.children) { ch.go.Collect(type, inactive, into, first); if (first && into.Count > 0) return; }
 		}
 		public T GetComponentInParent<T>() { for (Transform t = tr; t != null; t = t.parentT) if (t.go.activeInHierarchy) { var c = t.go.GetComponent(typeof(T)); if (c != null) return (T)(object)c; } return default(T); }
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
-		{
-			var l = new List<T>();
-			for (Transform t = tr; t != null; t = t.parentT) if (includeInactive || t.go.activeInHierarchy) l.AddRange(t.go.GetComponents<T>());
-			return l.ToArray();
-		}
-
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			if (Engine.Send(this, methodName, value) == 0 && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			int n = 0;
-			foreach (var t in tr.GetComponentsInChildren<Transform>()) n += Engine.Send(t.go, methodName, value);
-			if (n == 0 && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-		}
-
 		/// <summary>Active object by name, or by path ("A/B") from a root.</summary>
 		public static GameObject Find(string name)
 		{
@@ -162,7 +128,6 @@ namespace UnityEngine
 			foreach (var g in Engine.Live()) if (g.name == name && g.activeInHierarchy) return g;
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 		public static GameObject FindGameObjectWithTag(string tag) { foreach (var g in Engine.Live()) if (g.tagName == tag && g.activeInHierarchy) return g; return null; }
 		public static GameObject[] FindGameObjectsWithTag(string tag) { var l = new List<GameObject>(); foreach (var g in Engine.Live()) if (g.tagName == tag && g.activeInHierarchy) l.Add(g); return l.ToArray(); }
 	}
@@ -181,14 +146,10 @@ namespace UnityEngine
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return go.GetComponent(type); }
 		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-		public void GetComponents<T>(List<T> result) { go.GetComponents(result); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-		public T[] GetComponentsInParent<T>(bool includeInactive = false) { return go.GetComponentsInParent<T>(includeInactive); }
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.SendMessage(methodName, value, options); }
-		public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, null, options); }
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.BroadcastMessage(methodName, value, options); }
 	}
 
 	public class Behaviour : Component
@@ -205,8 +166,6 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool awoken, started;
-		public bool useGUILayout { get; set; }
-		public static void print(object message) { Debug.Log(message); }
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
 		public Coroutine StartCoroutine(string methodName, object value = null)
@@ -227,12 +186,6 @@ namespace UnityEngine
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
 	public sealed class WaitForFixedUpdate : YieldInstruction { }
 	public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
-	public class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		readonly float until;
-		public WaitForSecondsRealtime(float time) { until = Time.realtimeSinceStartup + time; }
-		public override bool keepWaiting => Time.realtimeSinceStartup < until;
-	}
 	public abstract class CustomYieldInstruction : IEnumerator
 	{
 		public abstract bool keepWaiting { get; }
@@ -240,8 +193,6 @@ namespace UnityEngine
 		public bool MoveNext() { return keepWaiting; }
 		public virtual void Reset() { }
 	}
-	public class WaitUntil : CustomYieldInstruction { readonly Func<bool> f; public WaitUntil(Func<bool> predicate) { f = predicate; } public override bool keepWaiting => !f(); }
-	public class WaitWhile : CustomYieldInstruction { readonly Func<bool> f; public WaitWhile(Func<bool> predicate) { f = predicate; } public override bool keepWaiting => f(); }
 
 	public sealed class Coroutine : YieldInstruction
 	{
@@ -262,9 +213,6 @@ namespace UnityEngine
 		internal Func<bool> check;
 		public bool isDone { get { if (!finished && check != null && check()) Finish(); return finished; } }
 		public float progress => isDone ? 1f : prog;
-		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
-		public event Action<AsyncOperation> completed;
-		internal void Finish() { finished = true; prog = 1f; completed?.Invoke(this); }
+		internal void Finish() { finished = true; prog = 1f; }
 	}
 }

@@ -35,12 +35,8 @@ namespace UnityEngine
 				foreach (var e in ev.EnumerateArray())
 				{
 					var a = new AnimationEvent { time = e.GetProperty("time").GetSingle(), functionName = Str(e, "function", "") };
-					if (e.TryGetProperty("param", out var p))
-					{
-						if (p.ValueKind == JsonValueKind.Number) { a.floatParameter = p.GetSingle(); a.intParameter = (int)a.floatParameter; }
-						else a.stringParameter = p.ToString();
-					}
-					c.AddEvent(a);
+					if (e.TryGetProperty("param", out var p)) a.parameter = p.ValueKind == JsonValueKind.Number ? p.GetDouble() : (object)p.ToString();
+					c.eventList.Add(a);
 				}
 			return c;
 		}
@@ -126,10 +122,9 @@ namespace UnityEngine
 			bool arr = v.ValueKind == JsonValueKind.Array;
 			if (t == typeof(Vector2) && arr) return new Vector2(F(v, 0, 0), F(v, 1, 0));
 			if (t == typeof(Vector3) && arr) return new Vector3(F(v, 0, 0), F(v, 1, 0), F(v, 2, 0));
-			if (t == typeof(Vector4) && arr) return new Vector4(F(v, 0, 0), F(v, 1, 0), F(v, 2, 0), F(v, 3, 0));
 			if (t == typeof(Rect) && arr) return new Rect(F(v, 0, 0), F(v, 1, 0), F(v, 2, 0), F(v, 3, 0));
 			if (t == typeof(Quaternion) && arr) return v.GetArrayLength() == 4 ? new Quaternion(F(v, 0, 0), F(v, 1, 0), F(v, 2, 0), F(v, 3, 1)) : Quaternion.Euler(F(v, 0, 0), F(v, 1, 0), F(v, 2, 0));
-			if (t == typeof(Color) || t == typeof(Color32))
+			if (t == typeof(Color))
 			{
 				Color c;
 				if (arr) c = new Color(F(v, 0, 0), F(v, 1, 0), F(v, 2, 0), F(v, 3, 1));
@@ -139,7 +134,7 @@ namespace UnityEngine
 					uint n = uint.Parse(h.Length == 6 ? h + "FF" : h, NumberStyles.HexNumber);
 					c = new Color((n >> 24) / 255f, ((n >> 16) & 255) / 255f, ((n >> 8) & 255) / 255f, (n & 255) / 255f);
 				}
-				return t == typeof(Color) ? (object)c : (Color32)c;
+				return c;
 			}
 			if (t == typeof(AnimationCurve) && arr)
 			{
@@ -178,7 +173,7 @@ namespace UnityEngine
 			if (!s.StartsWith("@"))
 			{
 				Object o = Resources.Load(s, t);
-				if (o == null && (t == typeof(Font) || t == typeof(Material))) o = t == typeof(Font) ? (Object)new Font(s) : new Material((Shader)null) { name = s };
+				if (o == null && (t == typeof(Font) || t == typeof(Material))) o = t == typeof(Font) ? (Object)new Font { name = s } : new Material { name = s };
 				if (o == null) Debug.LogError("Prefab " + root.name + ": resource '" + s + "' (" + t.Name + ") not found");
 				return o;
 			}
@@ -196,7 +191,7 @@ namespace UnityEngine
 	{
 		const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-		internal static Object Clone(Object original, Transform parent, bool worldStays, Vector3? pos, Quaternion? rot)
+		internal static Object Clone(Object original, Transform parent)
 		{
 			if (!Object.Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject src = original as GameObject ?? (original as Component)?.gameObject;
@@ -212,16 +207,8 @@ namespace UnityEngine
 			foreach (var p in pairs) CopyFields(p.Key, p.Value, map);
 			foreach (var p in pairs) p.Value.OnAttach();
 			dst.objName = src.name + "(Clone)";
-			Transform t = dst.tr;
-			if (pos.HasValue)
-			{
-				t.Attach(parent);
-				t.position = pos.Value;
-				t.rotation = rot.Value;
-			}
-			else if (parent == null) { t.lpos = src.tr.position; t.lrot = src.tr.rotation; }
-			else if (worldStays) { t.lpos = src.tr.position; t.lrot = src.tr.rotation; t.lscale = src.tr.lossyScale; t.SetParent(parent, true); }
-			else t.Attach(parent);
+			if (parent == null) { dst.tr.lpos = src.tr.position; dst.tr.lrot = src.tr.rotation; }
+			else dst.tr.Attach(parent);
 			if (parent == null || parent.go.inScene)
 			{
 				Register(dst);

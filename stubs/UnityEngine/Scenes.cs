@@ -14,17 +14,12 @@ namespace UnityEngine.SceneManagement
 		readonly string sceneName;
 		internal Scene(string name) { sceneName = name; }
 		public string name => sceneName;
-		public bool IsValid() { return !string.IsNullOrEmpty(sceneName); }
-		public bool isLoaded => IsValid();
-		public GameObject[] GetRootGameObjects() { string n = sceneName; return Engine.Roots().FindAll(g => g.scene.name == n).ToArray(); }
 	}
 
 	public static class SceneManager
 	{
 		internal static string activeName = "";
 		static readonly List<(string name, LoadSceneMode mode, AsyncOperation op)> pending = new List<(string, LoadSceneMode, AsyncOperation)>();
-		public static event Action<Scene, LoadSceneMode> sceneLoaded;
-		public static int sceneCount => string.IsNullOrEmpty(activeName) ? 0 : 1;
 
 		public static Scene GetActiveScene() { return new Scene(activeName); }
 		public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
@@ -61,10 +56,9 @@ namespace UnityEngine.SceneManagement
 			{
 				Engine.UnloadScene();
 				activeName = name;
-				Time.levelLoadTime = Time.time;
 			}
-			new GameObject(name).AddComponent(ScriptType(name));
-			sceneLoaded?.Invoke(new Scene(name), mode);
+			if (ScriptType(name) == null) Debug.LogError("Scene '" + name + "' has no MonoBehaviour class of that name.");
+			else new GameObject(name).AddComponent(ScriptType(name));
 		}
 
 		internal static void Reset() { activeName = ""; pending.Clear(); }

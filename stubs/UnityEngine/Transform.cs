@@ -7,8 +7,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
-
 	public class Transform : Component, IEnumerable
 	{
 		internal Transform parentT;
@@ -34,8 +32,7 @@ namespace UnityEngine
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale => parentT == null ? lscale : Vector3.Scale(parentT.lossyScale, lscale);
 		public Vector3 up { get { return rotation * Vector3.up; } set { rotation = Quaternion.FromToRotation(Vector3.up, value); } }
-		public Vector3 right { get { return rotation * Vector3.right; } set { rotation = Quaternion.FromToRotation(Vector3.right, value); } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
+		public Vector3 forward => rotation * Vector3.forward;
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
@@ -48,21 +45,9 @@ namespace UnityEngine
 			return Div(Quaternion.Inverse(lrot) * (p - lpos), lscale);
 		}
 		public Vector3 TransformVector(Vector3 v) { return TransformPoint(v) - TransformPoint(Vector3.zero); }
-		public Vector3 InverseTransformVector(Vector3 v) { return InverseTransformPoint(v) - InverseTransformPoint(Vector3.zero); }
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 		static Vector3 Div(Vector3 a, Vector3 s) { return new Vector3(s.x == 0 ? 0 : a.x / s.x, s.y == 0 ? 0 : a.y / s.y, s.z == 0 ? 0 : a.z / s.z); }
 
-		public void Translate(Vector3 t, Space relativeTo = Space.Self) { position += relativeTo == Space.Self ? TransformDirection(t) : t; }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-		public void Rotate(Vector3 euler, Space relativeTo = Space.Self)
-		{
-			Quaternion q = Quaternion.Euler(euler);
-			if (relativeTo == Space.Self) localRotation = lrot * q;
-			else rotation = q * rotation;
-		}
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-		public void Rotate(Vector3 axis, float angle) { localRotation = lrot * Quaternion.AngleAxis(angle, axis); }
+		public void Rotate(Vector3 euler) { localRotation = lrot * Quaternion.Euler(euler); }
 
 		// ---- hierarchy ----
 		public Transform parent { get { return parentT; } set { SetParent(value, true); } }
@@ -95,7 +80,6 @@ namespace UnityEngine
 			parentT = p;
 			p?.children.Add(this);
 		}
-		public void DetachChildren() { foreach (var c in children.ToArray()) c.SetParent(null); }
 
 		public int GetSiblingIndex() { return parentT == null ? Engine.Roots().IndexOf(go) : parentT.children.IndexOf(this); }
 		public void SetSiblingIndex(int index)
@@ -105,8 +89,6 @@ namespace UnityEngine
 			l.Remove(this);
 			l.Insert(Mathf.Clamp(index, 0, l.Count), this);
 		}
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
 		/// <summary>Child by name or by path "A/B" (inactive children included).</summary>
 		public Transform Find(string path)
@@ -122,7 +104,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public Transform FindChild(string path) { return Find(path); }
 
 		internal void CopyLocal(Transform src) { lpos = src.lpos; lrot = src.lrot; lscale = src.lscale; }
 	}
@@ -160,15 +141,7 @@ namespace UnityEngine
 			get { return (Vector2)lpos - AnchorPoint(); }
 			set { Vector2 v = value + AnchorPoint(); lpos = new Vector3(v.x, v.y, lpos.z); }
 		}
-		public Vector3 anchoredPosition3D
-		{
-			get { Vector2 a = anchoredPosition; return new Vector3(a.x, a.y, lpos.z); }
-			set { anchoredPosition = value; lpos.z = value.z; }
-		}
-		public void SetSizeWithCurrentAnchors(RectTransform.Axis axis, float value)
-		{
-			if (axis == Axis.Horizontal) size.x = value; else size.y = value;
-		}
+		public void SetSizeWithCurrentAnchors(Axis axis, float value) { if (axis == Axis.Horizontal) size.x = value; else size.y = value; }
 		/// <summary>Anchors to one parent edge, at inset from it, with the given size along that axis.</summary>
 		public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
 		{
@@ -182,14 +155,6 @@ namespace UnityEngine
 			sizeDelta = s;
 			keep[axis] = far ? -inset - size * (1 - pivot[axis]) : inset + size * pivot[axis];
 			anchoredPosition = keep;
-		}
-		public void GetWorldCorners(Vector3[] corners)
-		{
-			Rect r = rect;
-			corners[0] = TransformPoint(new Vector3(r.xMin, r.yMin));
-			corners[1] = TransformPoint(new Vector3(r.xMin, r.yMax));
-			corners[2] = TransformPoint(new Vector3(r.xMax, r.yMax));
-			corners[3] = TransformPoint(new Vector3(r.xMax, r.yMin));
 		}
 		internal void CopyRect(RectTransform s) { size = s.size; pivot = s.pivot; anchorMin = s.anchorMin; anchorMax = s.anchorMax; }
 		public enum Axis { Horizontal, Vertical }

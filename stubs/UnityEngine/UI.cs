@@ -10,9 +10,6 @@ using UnityEngine.EventSystems;
 namespace UnityEngine
 {
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
-	public enum HorizontalWrapMode { Wrap, Overflow }
-	public enum VerticalWrapMode { Truncate, Overflow }
 
 	[Serializable]
 	public class RectOffset
@@ -28,16 +25,12 @@ namespace UnityEngine
 namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
-	public delegate void UnityAction<T0>(T0 arg0);
-	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
 	/// <summary>Runtime listeners only; a clone gets an empty event, as Unity copies no runtime listeners.</summary>
 	[Serializable]
 	public abstract class UnityEventBase
 	{
 		internal readonly List<Delegate> calls = new List<Delegate>();
-		public void RemoveAllListeners() { calls.Clear(); }
-		public int GetPersistentEventCount() { return 0; }
 		protected void Add(Delegate d) { if (d != null) calls.Add(d); }
 		protected void Remove(Delegate d) { int i = calls.LastIndexOf(d); if (i >= 0) calls.RemoveAt(i); }
 	}
@@ -47,20 +40,6 @@ namespace UnityEngine.Events
 		public void AddListener(UnityAction call) { Add(call); }
 		public void RemoveListener(UnityAction call) { Remove(call); }
 		public void Invoke() { foreach (UnityAction a in calls.ToArray()) a(); }
-	}
-	[Serializable]
-	public abstract class UnityEvent<T0> : UnityEventBase
-	{
-		public void AddListener(UnityAction<T0> call) { Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { Remove(call); }
-		public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in calls.ToArray()) a(arg0); }
-	}
-	[Serializable]
-	public abstract class UnityEvent<T0, T1> : UnityEventBase
-	{
-		public void AddListener(UnityAction<T0, T1> call) { Add(call); }
-		public void RemoveListener(UnityAction<T0, T1> call) { Remove(call); }
-		public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> a in calls.ToArray()) a(arg0, arg1); }
 	}
 }
 
@@ -77,33 +56,18 @@ namespace UnityEngine.EventSystems
 	public class UIBehaviour : MonoBehaviour
 	{
 		public virtual bool IsActive() { return isActiveAndEnabled; }
-		public bool IsDestroyed() { return destroyed; }
 	}
 
-	public class BaseEventData
+	public class PointerEventData
 	{
-		public BaseEventData(EventSystem eventSystem) { } 
-		public GameObject selectedObject { get; set; }
-		public bool used { get; private set; }
-		public void Use() { used = true; }
-	}
-
-	public class PointerEventData : BaseEventData
-	{
-		public enum InputButton { Left, Right, Middle }
-		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+		public PointerEventData(EventSystem eventSystem) { }
 		public Vector2 position { get; set; }
 		public Vector2 delta { get; set; }
 		public Vector2 pressPosition { get; set; }
-		public InputButton button { get; set; }
-		public int pointerId { get; set; } = -1;
-		public int clickCount { get; set; }
 		public bool dragging { get; set; }
 		public GameObject pointerPress { get; set; }
 		public GameObject pointerDrag { get; set; }
-		public GameObject pointerEnter { get; set; }
 		public Camera pressEventCamera { get; set; }
-		public Camera enterEventCamera => pressEventCamera;
 	}
 
 	public abstract class BaseInputModule : UIBehaviour { }
@@ -115,19 +79,11 @@ namespace UnityEngine.EventSystems
 	/// without a drag and over the pressed handler, OnPointerClick.</summary>
 	public class EventSystem : UIBehaviour
 	{
-		public static EventSystem current { get; set; }
-		public int pixelDragThreshold { get; set; } = 10;
-		public GameObject currentSelectedGameObject { get; private set; }
-		public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
-		public bool IsPointerOverGameObject() { return Pick(Input.mousePosition, out _) != null; }
-		public bool IsPointerOverGameObject(int pointerId) { return IsPointerOverGameObject(); }
+		const float pixelDragThreshold = 10;
 
 		PointerEventData ev;
 		GameObject downGo, clickGo, dragGo;
 		Vector2 last;
-
-		void OnEnable() { if (current == null) current = this; }
-		void OnDisable() { if (current == this) current = null; }
 
 		void Update()
 		{
@@ -135,14 +91,13 @@ namespace UnityEngine.EventSystems
 			if (Input.GetMouseButtonDown(0))
 			{
 				GameObject hit = Pick(p, out Camera cam);
-				ev = new PointerEventData(this) { position = p, pressPosition = p, pointerId = -1, pressEventCamera = cam, pointerEnter = hit };
+				ev = new PointerEventData(this) { position = p, pressPosition = p, pressEventCamera = cam };
 				downGo = Exec<IPointerDownHandler>(hit, h => h.OnPointerDown(ev));
 				clickGo = Handler<IPointerClickHandler>(hit);
 				dragGo = Handler<IDragHandler>(hit) ?? Handler<IBeginDragHandler>(hit) ?? Handler<IEndDragHandler>(hit);
 				ev.pointerPress = clickGo ?? downGo;
 				ev.pointerDrag = dragGo;
 				last = p;
-				SetSelectedGameObject(hit);
 			}
 			else if (ev != null && Input.GetMouseButton(0))
 			{
@@ -160,7 +115,6 @@ namespace UnityEngine.EventSystems
 				Exec<IPointerUpHandler>(downGo, h => h.OnPointerUp(ev));
 				if (!ev.dragging && clickGo != null && Handler<IPointerClickHandler>(Pick(p, out _)) == clickGo)
 				{
-					ev.clickCount = 1;
 					Exec<IPointerClickHandler>(clickGo, h => h.OnPointerClick(ev));
 				}
 				if (ev.dragging) Exec<IEndDragHandler>(dragGo, h => h.OnEndDrag(ev));
@@ -188,7 +142,7 @@ namespace UnityEngine.EventSystems
 		}
 
 		/// <summary>The topmost active raycast-target Graphic under the screen point, over every root
-		/// canvas with a GraphicRaycaster (by sortingOrder), honouring Mask/RectMask2D clipping.</summary>
+		/// canvas with a GraphicRaycaster (by sortingOrder), honouring Mask clipping.</summary>
 		internal static GameObject Pick(Vector2 p, out Camera cam)
 		{
 			GameObject hit = null;
@@ -208,7 +162,7 @@ namespace UnityEngine.EventSystems
 			if (!t.gameObject.activeInHierarchy) return false;
 			var rt = (RectTransform)t;
 			bool inside = RectTransformUtility.RectangleContainsScreenPoint(rt, p, cam), found = false;
-			if (!inside && (t.GetComponent<UI.Mask>() is UI.Mask m && m.enabled || t.GetComponent<UI.RectMask2D>() is UI.RectMask2D r && r.enabled)) return false;
+			if (!inside && t.GetComponent<UI.Mask>() is UI.Mask m && m.enabled) return false;
 			if (inside && t.GetComponent<UI.Graphic>() is UI.Graphic g && g.enabled && g.raycastTarget) { hit = t.gameObject; found = true; }
 			foreach (Transform ch in t) found |= Walk(ch, p, cam, ref hit);
 			return found;
@@ -223,73 +177,36 @@ namespace UnityEngine.UI
 		[SerializeField] Color m_Color = Color.white;
 		public virtual Color color { get { return m_Color; } set { m_Color = value; } }
 		public bool raycastTarget { get; set; } = true;
-		public virtual Material material { get; set; }
 		public RectTransform rectTransform => (RectTransform)transform;
-		public Canvas canvas => GetComponentInParent<Canvas>();
-		public virtual void SetNativeSize() { }
-		public void SetAllDirty() { }
-		public void SetVerticesDirty() { }
-		public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { var c = m_Color; c.a = alpha; m_Color = c; }
-		public void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha) { m_Color = targetColor; }
 	}
 
-	public class MaskableGraphic : Graphic
-	{
-		public bool maskable { get; set; } = true;
-	}
-
-	public class Image : MaskableGraphic
+	public class Image : Graphic
 	{
 		public enum Type { Simple, Sliced, Tiled, Filled }
-		public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
 		float fill = 1f;
 		public Sprite sprite { get; set; }
 		Sprite over;
 		public Sprite overrideSprite { get { return over != null ? over : sprite; } set { over = value; } }
 		public Type type { get; set; }
-		public FillMethod fillMethod { get; set; } = FillMethod.Radial360;
 		public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); } }
-		public int fillOrigin { get; set; }
-		public bool fillClockwise { get; set; } = true;
-		public bool fillCenter { get; set; } = true;
-		public bool preserveAspect { get; set; }
-		public override void SetNativeSize() { if (overrideSprite != null) rectTransform.sizeDelta = overrideSprite.rect.size; }
 	}
 
-	public class RawImage : MaskableGraphic
-	{
-		public Texture texture { get; set; }
-	}
-
-	public class Text : MaskableGraphic
+	public class Text : Graphic
 	{
 		string txt = "";
 		public virtual string text { get { return txt; } set { txt = value ?? ""; } }
-		public Font font { get; set; }
 		public int fontSize { get; set; } = 14;
-		public FontStyle fontStyle { get; set; }
-		public TextAnchor alignment { get; set; }
-		public bool supportRichText { get; set; } = true;
-		public bool resizeTextForBestFit { get; set; }
-		public int resizeTextMinSize { get; set; } = 10;
-		public int resizeTextMaxSize { get; set; } = 40;
-		public float lineSpacing { get; set; } = 1f;
-		public HorizontalWrapMode horizontalOverflow { get; set; }
-		public VerticalWrapMode verticalOverflow { get; set; }
-		public float preferredWidth => txt.Length * fontSize * 0.5f;
-		public float preferredHeight => fontSize * lineSpacing * (1 + txt.Split('\n').Length - 1);
 	}
 
 	public class Selectable : UIBehaviour
 	{
-		public enum Transition { None, ColorTint, SpriteSwap, Animation }
 		bool inter = true;
 		public bool interactable { get { return inter; } set { inter = value; } }
-		public Graphic targetGraphic { get; set; }
-		public Transition transition { get; set; } = Transition.ColorTint;
+		Graphic target;
+		/// <summary>Defaults to the Graphic on the same object, as a Selectable added in the editor does.</summary>
+		public Graphic targetGraphic { get { return target != null ? target : GetComponent<Graphic>(); } set { target = value; } }
 		public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
 		public virtual bool IsInteractable() { return inter; }
-		public virtual void Select() { EventSystem.current?.SetSelectedGameObject(gameObject); }
 	}
 
 	public class Button : Selectable, IPointerClickHandler
@@ -301,55 +218,24 @@ namespace UnityEngine.UI
 
 	public class InputField : Selectable
 	{
-		[Serializable] public class SubmitEvent : UnityEvent<string> { }
-		[Serializable] public class OnChangeEvent : UnityEvent<string> { }
-		public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
 		string txt = "";
-		public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
-		public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
 		public Text textComponent { get; set; }
 		public Graphic placeholder { get; set; }
-		public int characterLimit { get; set; }
-		public ContentType contentType { get; set; }
-		public bool readOnly { get; set; }
-		public bool isFocused => false;
-		public string text
-		{
-			get { return txt; }
-			set
-			{
-				value = value ?? "";
-				if (characterLimit > 0 && value.Length > characterLimit) value = value.Substring(0, characterLimit);
-				if (value == txt) return;
-				txt = value;
-				if (textComponent != null) textComponent.text = value;
-				onValueChanged.Invoke(value);
-			}
-		}
-		public void ActivateInputField() { }
-		public void DeactivateInputField() { }
+		public string text { get { return txt; } set { txt = value ?? ""; if (textComponent != null) textComponent.text = txt; } }
 	}
 
-	public class Mask : UIBehaviour { public bool showMaskGraphic { get; set; } = true; }
-	public class RectMask2D : UIBehaviour { }
+	public class Mask : UIBehaviour { }
 
 	/// <summary>Drags move the content; the normalized positions map the content's edge within the
 	/// viewport (0 = left/bottom, 1 = right/top). No inertia; the content is kept in bounds.</summary>
 	public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
 	{
 		public enum MovementType { Unrestricted, Elastic, Clamped }
-		[Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
 		public RectTransform content { get; set; }
 		public RectTransform viewport { get; set; }
 		public bool horizontal { get; set; } = true;
 		public bool vertical { get; set; } = true;
 		public MovementType movementType { get; set; } = MovementType.Elastic;
-		public bool inertia { get; set; } = true;
-		public float elasticity { get; set; } = 0.1f;
-		public float decelerationRate { get; set; } = 0.135f;
-		public float scrollSensitivity { get; set; } = 1f;
-		public Vector2 velocity { get; set; }
-		public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
 		RectTransform View => viewport != null ? viewport : (RectTransform)transform;
 
 		// Content min edge and hidden length along an axis, in the viewport's local space.
@@ -377,14 +263,10 @@ namespace UnityEngine.UI
 			Vector3 d = Vector3.zero;
 			d[axis] = shift;
 			content.position += View.TransformVector(d);
-			onValueChanged.Invoke(normalizedPosition);
 		}
 		public float horizontalNormalizedPosition { get { return GetNormalized(0); } set { SetNormalized(0, value); } }
-		public float verticalNormalizedPosition { get { return GetNormalized(1); } set { SetNormalized(1, value); } }
-		public Vector2 normalizedPosition { get { return new Vector2(GetNormalized(0), GetNormalized(1)); } set { SetNormalized(0, value.x); SetNormalized(1, value.y); } }
-		public void StopMovement() { velocity = Vector2.zero; }
 
-		public virtual void OnBeginDrag(PointerEventData eventData) { velocity = Vector2.zero; }
+		public virtual void OnBeginDrag(PointerEventData eventData) { }
 		public virtual void OnDrag(PointerEventData eventData)
 		{
 			if (content == null || !IsActive()) return;
@@ -396,7 +278,6 @@ namespace UnityEngine.UI
 			if (!vertical) d.y = 0;
 			content.localPosition += (Vector3)d;
 			if (movementType == MovementType.Clamped) Clamp();
-			onValueChanged.Invoke(normalizedPosition);
 		}
 		public virtual void OnEndDrag(PointerEventData eventData) { if (movementType != MovementType.Unrestricted) Clamp(); }
 		void Clamp()
@@ -409,9 +290,7 @@ namespace UnityEngine.UI
 	public class CanvasScaler : UIBehaviour
 	{
 		public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
-		public enum ScreenMatchMode { MatchWidthOrHeight, Expand, Shrink }
 		public ScaleMode uiScaleMode { get; set; }
-		public ScreenMatchMode screenMatchMode { get; set; }
 		public Vector2 referenceResolution { get; set; } = new Vector2(800, 600);
 		public float matchWidthOrHeight { get; set; }
 		public float scaleFactor { get; set; } = 1f;
@@ -419,7 +298,7 @@ namespace UnityEngine.UI
 		internal float Factor()
 		{
 			if (uiScaleMode != ScaleMode.ScaleWithScreenSize) return scaleFactor;
-			float w = Mathf.Log(Screen.width / referenceResolution.x) / Mathf.Log(2), h = Mathf.Log(Screen.height / referenceResolution.y) / Mathf.Log(2);
+			float w = (float)Math.Log(Screen.width / referenceResolution.x, 2), h = (float)Math.Log(Screen.height / referenceResolution.y, 2);
 			return Mathf.Pow(2f, Mathf.Lerp(w, h, matchWidthOrHeight));
 		}
 	}
@@ -429,11 +308,6 @@ namespace UnityEngine.UI
 		public enum BlockingObjects { None, TwoD, ThreeD, All }
 		public bool ignoreReversedGraphics { get; set; } = true;
 		public BlockingObjects blockingObjects { get; set; }
-	}
-
-	public class LayoutElement : UIBehaviour
-	{
-		public bool ignoreLayout { get; set; }
 	}
 
 	public class ContentSizeFitter : UIBehaviour
@@ -456,7 +330,7 @@ namespace UnityEngine.UI
 		{
 			var l = new List<RectTransform>();
 			foreach (Transform t in transform)
-				if (t.gameObject.activeSelf && !(t.GetComponent<LayoutElement>() is LayoutElement e && e.ignoreLayout)) l.Add((RectTransform)t);
+				if (t.gameObject.activeSelf) l.Add((RectTransform)t);
 			return l;
 		}
 		protected float AlignX => (int)childAlignment % 3 / 2f;
@@ -493,8 +367,6 @@ namespace UnityEngine.UI
 		public float spacing { get; set; }
 		public bool childForceExpandWidth { get; set; }
 		public bool childForceExpandHeight { get; set; }
-		public bool childControlWidth { get; set; }
-		public bool childControlHeight { get; set; }
 		protected abstract int Axis { get; }
 
 		protected override Vector2 Needed(List<RectTransform> kids)
@@ -526,21 +398,13 @@ namespace UnityEngine.UI
 		}
 	}
 	public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { protected override int Axis => 0; }
-	public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { protected override int Axis => 1; }
 
 	public class GridLayoutGroup : LayoutGroup
 	{
-		public enum Constraint { Flexible, FixedColumnCount, FixedRowCount }
 		public Vector2 cellSize { get; set; } = new Vector2(100, 100);
 		public Vector2 spacing { get; set; }
-		public Constraint constraint { get; set; }
-		public int constraintCount { get; set; } = 2;
-		int Columns(int n, float width)
-		{
-			if (constraint == Constraint.FixedColumnCount) return Math.Max(1, constraintCount);
-			if (constraint == Constraint.FixedRowCount) return Math.Max(1, (n + constraintCount - 1) / Math.Max(1, constraintCount));
-			return Math.Max(1, (int)((width + spacing.x + 0.001f) / (cellSize.x + spacing.x)));
-		}
+		// As many columns as fit the width (at least one), rows from the top.
+		int Columns(int n, float width) { return Math.Max(1, (int)((width + spacing.x + 0.001f) / (cellSize.x + spacing.x))); }
 		protected override Vector2 Needed(List<RectTransform> kids)
 		{
 			int cols = Columns(kids.Count, ((RectTransform)transform).rect.width - padding.horizontal), rows = (kids.Count + cols - 1) / cols;

@@ -25,8 +25,21 @@ public abstract class Play : IDisposable
 		Engine.OnLog += Log;
 		// The game's statics outlive a reset as they outlive a scene load; a new launch starts clean.
 		SignUpPanel.canSignUp = true;
+		ClearListeners();
+		Static(typeof(SupportBehavior), "appDestroyed", false);
+		Static(typeof(ChapterWaitState), "evaluteTime", 0);
+		Static(typeof(ChapterEndState), "adTime", 0);
+	}
+
+	/// <summary>Listeners of destroyed panels from an earlier launch would hear this one's events.</summary>
+	static void ClearListeners()
+	{
 		((IDictionary)typeof(EvtDispatcher).GetField("listeners", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
-		typeof(SupportBehavior).GetField("appDestroyed", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+	}
+
+	protected static void Static(Type type, string name, object value)
+	{
+		type.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static).SetValue(null, value);
 	}
 
 	void Log(string line) { log.Add(line); }
@@ -44,6 +57,14 @@ public abstract class Play : IDisposable
 			File.WriteAllText(Path.Combine(saveDir, "PlayerInfo.json"), LitJson.JsonMapper.ToJson(save));
 		Engine.Boot("S0_InitScene");
 		Wait(seconds);
+	}
+
+	/// <summary>Another launch within the same test.</summary>
+	protected void Relaunch(PlayerInfo save)
+	{
+		Engine.Reset();
+		ClearListeners();
+		Boot(save);
 	}
 
 	/// <summary>A save past the first play and the day's sign-in, so the start screen shows.</summary>

@@ -412,6 +412,7 @@ namespace CFramework
                 {
                     // 目标obj
                     UIObject go = maskUIs[maskUIs.Count - 1];
+                    mask.transform.SetSiblingIndex(999);
 
                     // 目标界面的index
                     int index = go.m_go.transform.GetSiblingIndex();

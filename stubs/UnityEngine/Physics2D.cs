@@ -1,9 +1,10 @@
 // Stand-in for UnityEngine's 2D physics (Rigidbody2D, Collider2D, CircleCollider2D, BoxCollider2D,
-// Collision2D, ContactPoint2D, RaycastHit2D, ForceMode2D, Physics2D), written from what the game's
-// scripts use. A small fixed-step solver: bodies integrate gravity and forces and move their
-// transform; a dynamic body is pushed out of colliders that have no body and loses the velocity
-// into them (no restitution); two bodies never push each other and exchange no collision
-// messages; triggers report to both sides when at least one side has a body.
+// PhysicsMaterial2D, Collision2D, ContactPoint2D, RaycastHit2D, ForceMode2D, Physics2D), written
+// from what the game's scripts and prefabs use. A small fixed-step solver: bodies integrate gravity
+// and forces and move their transform; a dynamic body is pushed out of colliders that have no body
+// and loses the velocity into them (or has it reflected, by the colliders' PhysicsMaterial2D
+// bounciness); two bodies never push each other and exchange no collision messages; triggers
+// report to both sides when at least one side has a body.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -31,10 +32,19 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>A collider's material (set in the prefab): bounciness 1 sends a body back from a
+    /// collider without a body at the speed it came in, 0 (no material) stops it.</summary>
+    [Serializable]
+    public class PhysicsMaterial2D
+    {
+        public float bounciness;
+    }
+
     public abstract class Collider2D : Behaviour
     {
         public bool isTrigger;
         public Vector2 offset;
+        public PhysicsMaterial2D sharedMaterial;
 
         /// <summary>The nearest Rigidbody2D on this object or a parent.</summary>
         public Rigidbody2D attachedRigidbody
@@ -155,6 +165,8 @@ namespace UnityEngine
 
         static bool Live(Collider2D c) { return c != null && c.enabled && c.gameObject.activeInHierarchy; }
 
+        static float Bounciness(Collider2D c) { return c.sharedMaterial != null ? c.sharedMaterial.bounciness : 0f; }
+
         /// <summary>One physics step; the frame loop calls it after each FixedUpdate step.</summary>
         internal static void Simulate(float dt)
         {
@@ -206,7 +218,8 @@ namespace UnityEngine
                         Vector3 p = rb.transform.position;
                         rb.transform.position = new Vector3(p.x - nx * depth, p.y - ny * depth, p.z);
                         float into = v.x * nx + v.y * ny;
-                        if (into > 0f) rb.velocity = new Vector2(v.x - nx * into, v.y - ny * into);
+                        float e = 1f + Math.Max(Bounciness(cols[i]), Bounciness(cols[j]));
+                        if (into > 0f) rb.velocity = new Vector2(v.x - nx * into * e, v.y - ny * into * e);
                         a = cols[i].GetShape();
                     }
                 }

@@ -29,6 +29,8 @@ public abstract class Play : IDisposable
 		Static(typeof(SupportBehavior), "appDestroyed", false);
 		Static(typeof(ChapterWaitState), "evaluteTime", 0);
 		Static(typeof(ChapterEndState), "adTime", 0);
+		AppStatic.hasMoneyBall = AppStatic.isPausedGame = false;
+		AppStatic.bulletTimeScale = AppStatic.carTimeScale = AppStatic.ballTimeScale = AppStatic.skillTimeScale = 1;
 	}
 
 	/// <summary>Listeners of destroyed panels from an earlier launch would hear this one's events.</summary>
@@ -55,6 +57,7 @@ public abstract class Play : IDisposable
 	{
 		if (save != null)
 			File.WriteAllText(Path.Combine(saveDir, "PlayerInfo.json"), LitJson.JsonMapper.ToJson(save));
+		AppStatic.isFocusedGame = false;
 		Engine.Boot("S0_InitScene");
 		Wait(seconds);
 	}

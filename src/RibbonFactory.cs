@@ -82,7 +82,9 @@ public class RibbonFactory {
                 t.SetParent(ribbonParent);
                 t.localScale = Vector3.one;
                 t.name = ribbon[chooseNum].name;
-                ribbon[chooseNum].SetActive(false);
+                // Mend: hid the (already hidden) template instead of the spawned ribbon, which
+                // then fell in view all level long; ShowRibbon shows them on a win.
+                t.gameObject.SetActive(false);
             }
             ribbonList.Add(t);
             yield return null;

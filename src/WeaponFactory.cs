@@ -6,6 +6,9 @@ public class WeaponFactory
 {
     private List<WeaponData> datas;
     public Dictionary<WeaponData, GameObject> prefabs = new Dictionary<WeaponData, GameObject>();
+    // Mend: the models GetWeaponModelById hands out, so that a bullet prefab set on one reaches the
+    // weapon CreateWeaponById builds (it used to build from a fresh model, dropping the rename).
+    private Dictionary<int, Weapon> models = new Dictionary<int, Weapon>();
 
     /// <summary>
     /// The list is copied, so Dispose clears only this factory's copy. Each WeaponData gets one
@@ -33,7 +36,7 @@ public class WeaponFactory
         {
             if (data.Key.Id == id)
             {
-                Weapon lWeapon = new Weapon(data.Key);
+                Weapon lWeapon = models.ContainsKey(id) ? models[id] : new Weapon(data.Key);
                 WeaponCom com = null; ;
                 GameObject lGo = UnityEngine.Object.Instantiate(data.Value);
                 lGo.SetActive(true);
@@ -63,7 +66,7 @@ public class WeaponFactory
     /// </summary>
     public Weapon GetWeaponModelById(int id)
     {
-        return new Weapon(datas.Find(d => d.Id == id));
+        return models[id] = new Weapon(datas.Find(d => d.Id == id));
     }
 
     public void Dispose()

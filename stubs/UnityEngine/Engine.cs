@@ -185,16 +185,13 @@ namespace UnityEngine
 
 		// ---------------- messages ----------------
 		/// <summary>A message method and a compiled call of it (argument converted to its parameter).</summary>
-		internal sealed class Handler
+		sealed class Handler
 		{
-			internal MethodInfo method;
 			internal Type param;
 			internal Func<MonoBehaviour, object, object> call;
 		}
 
 		/// <summary>The named method on the most derived type, private ones of base classes included.</summary>
-		internal static MethodInfo FindMethod(Type type, string name) { return Lookup(type, name)?.method; }
-
 		static Handler Lookup(Type type, string name)
 		{
 			if (!methods.TryGetValue(name, out var byType)) methods[name] = byType = new Dictionary<Type, Handler>();
@@ -210,7 +207,7 @@ namespace UnityEngine
 				var a = Expression.Parameter(typeof(object));
 				Expression call = Expression.Call(Expression.Convert(b, m.DeclaringType), m, ps.Length == 0 ? new Expression[0] : new[] { Expression.Convert(a, ps[0].ParameterType) });
 				Expression body = m.ReturnType == typeof(void) ? Expression.Block(call, Expression.Constant(null)) : (Expression)Expression.Convert(call, typeof(object));
-				h = new Handler { method = m, param = ps.Length == 0 ? null : ps[0].ParameterType, call = Expression.Lambda<Func<MonoBehaviour, object, object>>(body, b, a).Compile() };
+				h = new Handler { param = ps.Length == 0 ? null : ps[0].ParameterType, call = Expression.Lambda<Func<MonoBehaviour, object, object>>(body, b, a).Compile() };
 			}
 			return byType[type] = h;
 		}
@@ -250,7 +247,7 @@ namespace UnityEngine
 		}
 
 		// ---------------- coroutines ----------------
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string method)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null) return null;
 			if (!owner.go.activeInHierarchy)
@@ -258,7 +255,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			var co = new Coroutine { owner = owner, root = routine, method = method };
+			var co = new Coroutine { owner = owner, root = routine };
 			co.stack.Push(routine);
 			coroutines.Add(co);
 			Advance(co);
@@ -480,9 +477,5 @@ namespace UnityEngine
 
 namespace UnityEngine.Assertions
 {
-	/// <summary>Failed assertions are logged as errors, as in a development player.</summary>
-	public static class Assert
-	{
-		public static void IsTrue(bool condition, string message = null) { if (!condition) Debug.LogError("Assertion failed. " + message); }
-	}
+	// Named by a using directive in src/; no caller uses a member.
 }

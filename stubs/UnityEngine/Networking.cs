@@ -78,7 +78,7 @@ namespace UnityEngine.Networking
 		internal override void Receive(byte[] d) { base.Receive(d); audioClip = AudioClip.FromWav(d); audioClip.name = Path.GetFileNameWithoutExtension(url); }
 		public static AudioClip GetContent(UnityWebRequest www) { return (www.downloadHandler as DownloadHandlerAudioClip)?.audioClip; }
 	}
-	/// <summary>The bundle of a local URL is its folder (see AssetBundle); a remote one holds nothing.</summary>
+	/// <summary>A bundle named after the URL's file.</summary>
 	public sealed class DownloadHandlerAssetBundle : DownloadHandler
 	{
 		readonly string url;
@@ -88,7 +88,7 @@ namespace UnityEngine.Networking
 		{
 			base.Receive(d);
 			string local = url.StartsWith("file:", StringComparison.OrdinalIgnoreCase) ? new Uri(url).LocalPath : url;
-			assetBundle = File.Exists(local) ? AssetBundle.LoadFromFile(local) : new AssetBundle { name = Path.GetFileNameWithoutExtension(local) };
+			assetBundle = new AssetBundle { name = Path.GetFileNameWithoutExtension(local) };
 		}
 		public static AssetBundle GetContent(UnityWebRequest www) { return (www.downloadHandler as DownloadHandlerAssetBundle)?.assetBundle; }
 	}

@@ -3,7 +3,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -33,7 +32,6 @@ namespace UnityEngine
 
 		/// <summary>Takes effect at the end of the frame (or t scaled seconds later).</summary>
 		public static void Destroy(Object obj, float t = 0f) { if (Alive(obj)) Engine.QueueDestroy(obj, Time.time + t); }
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets = false) { if (Alive(obj)) Engine.DestroyNow(obj, true); }
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -167,18 +165,11 @@ namespace UnityEngine
 	{
 		internal bool awoken, started;
 
-		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
-		public Coroutine StartCoroutine(string methodName, object value = null)
-		{
-			MethodInfo m = Engine.FindMethod(GetType(), methodName);
-			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-			var e = m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }) as IEnumerator;
-			return Engine.StartCoroutine(this, e, methodName);
-		}
+		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 		public void StopCoroutine(Coroutine routine) { if (routine != null && routine.owner == this) routine.done = true; }
 		public void StopCoroutine(IEnumerator routine) { foreach (var c in Engine.coroutines) if (c.owner == this && c.root == routine) c.done = true; }
-		public void StopCoroutine(string methodName) { foreach (var c in Engine.coroutines) if (c.owner == this && c.method == methodName) c.done = true; }
-		public void StopAllCoroutines() { foreach (var c in Engine.coroutines) if (c.owner == this) c.done = true; }
+		/// <summary>Stops only coroutines started by method name; no caller starts one that way.</summary>
+		public void StopCoroutine(string methodName) { }
 	}
 
 	// ---- yield instructions ----
@@ -198,7 +189,6 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator root;
-		internal string method;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal object wait;
 		internal int frame;

@@ -96,27 +96,20 @@ namespace UnityEngine
 
     public struct ContactPoint2D
     {
-        internal Vector2 m_Point, m_Normal;
+        internal Vector2 m_Point;
         public Vector2 point { get { return m_Point; } }
-        /// <summary>Points from the other collider toward the one receiving the message.</summary>
-        public Vector2 normal { get { return m_Normal; } }
     }
 
     public class Collision2D
     {
-        internal Collider2D m_Collider, m_OtherCollider;
+        internal Collider2D m_Collider;
         internal ContactPoint2D[] m_Contacts;
-        internal Vector2 m_RelativeVelocity;
 
-        /// <summary>The collider hit (the other side); otherCollider is the receiver's own.</summary>
+        /// <summary>The collider hit (the other side).</summary>
         public Collider2D collider { get { return m_Collider; } }
-        public Collider2D otherCollider { get { return m_OtherCollider; } }
         public GameObject gameObject { get { return m_Collider != null ? m_Collider.gameObject : null; } }
         public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
-        public Rigidbody2D rigidbody { get { return m_Collider != null ? m_Collider.attachedRigidbody : null; } }
         public ContactPoint2D[] contacts { get { return m_Contacts; } }
-        /// <summary>The other side's velocity minus the receiver's, as the step began.</summary>
-        public Vector2 relativeVelocity { get { return m_RelativeVelocity; } }
     }
 
     public struct RaycastHit2D
@@ -143,8 +136,7 @@ namespace UnityEngine
         {
             public Collider2D a, b;     // in a collision, a is the dynamic body's collider
             public bool trigger;
-            public float px, py, nx, ny; // contact point; normal from a toward b
-            public float rvx, rvy;       // velocity of b minus velocity of a
+            public float px, py;        // contact point
         }
 
         sealed class PairComparer : IEqualityComparer<Contact>
@@ -210,11 +202,10 @@ namespace UnityEngine
                 {
                     if (bodies[j] != null || cols[j].isTrigger) continue;
                     if (!Overlap(a, shapes[j], out nx, out ny, out depth, out px, out py) || depth <= -Slop) continue;
-                    Vector2 v = rb.velocity;
-                    Contact k = new Contact { a = cols[i], b = cols[j], px = px, py = py, nx = nx, ny = ny, rvx = -v.x, rvy = -v.y };
-                    now.Add(k);
+                    now.Add(new Contact { a = cols[i], b = cols[j], px = px, py = py });
                     if (depth > 0f)
                     {
+                        Vector2 v = rb.velocity;
                         Vector3 p = rb.transform.position;
                         rb.transform.position = new Vector3(p.x - nx * depth, p.y - ny * depth, p.z);
                         float into = v.x * nx + v.y * ny;
@@ -232,7 +223,7 @@ namespace UnityEngine
                     if (!cols[i].isTrigger && !cols[j].isTrigger) continue;
                     if (bodies[i] == null ? bodies[j] == null : ReferenceEquals(bodies[i], bodies[j])) continue;
                     if (Overlap(shapes[i], shapes[j], out nx, out ny, out depth, out px, out py) && depth > -Slop)
-                        now.Add(new Contact { a = cols[i], b = cols[j], trigger = true, px = px, py = py, nx = nx, ny = ny });
+                        now.Add(new Contact { a = cols[i], b = cols[j], trigger = true });
                 }
 
             HashSet<Contact> before = s_Contacts;
@@ -249,26 +240,18 @@ namespace UnityEngine
 
         static void SendPair(Contact k, string msg, bool needLive)
         {
-            Send(k.a, k.b, k, msg, needLive, false);
-            Send(k.b, k.a, k, msg, needLive, true);
+            Send(k.a, k.b, k, msg, needLive);
+            Send(k.b, k.a, k, msg, needLive);
         }
 
         /// <summary>Sends to the collider's object and, if elsewhere, to its body's object. Destroyed or
         /// inactive receivers get nothing; Enter/Stay also skip a disabled collider.</summary>
-        static void Send(Collider2D self, Collider2D other, Contact k, string msg, bool needLive, bool selfIsB)
+        static void Send(Collider2D self, Collider2D other, Contact k, string msg, bool needLive)
         {
             if (self == null || (needLive ? !Live(self) : !self.gameObject.activeInHierarchy)) return;
             object arg = other;
             if (!k.trigger)
-            {
-                float s = selfIsB ? 1f : -1f; // normal and relative velocity as seen by the receiver
-                arg = new Collision2D
-                {
-                    m_Collider = other, m_OtherCollider = self,
-                    m_RelativeVelocity = new Vector2(-s * k.rvx, -s * k.rvy),
-                    m_Contacts = new[] { new ContactPoint2D { m_Point = new Vector2(k.px, k.py), m_Normal = new Vector2(s * k.nx, s * k.ny) } }
-                };
-            }
+                arg = new Collision2D { m_Collider = other, m_Contacts = new[] { new ContactPoint2D { m_Point = new Vector2(k.px, k.py) } } };
             GameObject go = self.gameObject;
             go.SendMessage(msg, arg, SendMessageOptions.DontRequireReceiver);
             Rigidbody2D rb = self != null ? self.attachedRigidbody : null;

@@ -74,8 +74,7 @@ namespace UnityEngine
 			if (j.TryGetProperty("components", out v))
 				foreach (var c in v.EnumerateArray())
 				{
-					string tn = "";
-					foreach (var q in c.EnumerateObject()) if (q.Name == "type") { tn = q.Value.GetString(); break; }
+					string tn = Str(c, "type", "");
 					Type type = Resources.TypeByName(tn);
 					if (type == null || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract) { Debug.LogError("Prefab " + g.name + ": unknown component type '" + tn + "'"); continue; }
 					Component comp = g.components.Find(x => x.GetType() == type && !used.Contains(x)) ?? g.AddComponent(type);
@@ -88,14 +87,12 @@ namespace UnityEngine
 		}
 
 		/// <summary>Sets each JSON key on the field of that name (any visibility), else on the settable
-		/// property of that name. A component's first "type" key is its class name (a second "type"
-		/// key sets its type member, e.g. Image's "Filled").</summary>
+		/// property of that name. A component's "type" key is its class name.</summary>
 		static void Fill(object target, JsonElement j, GameObject root)
 		{
-			bool first = target is Component; // a component's first "type" names its class; a later one is a member
 			foreach (var p in j.EnumerateObject())
 			{
-				if (p.Name == "type" && first) { first = false; continue; }
+				if (p.Name == "type" && target is Component) continue;
 				if (p.Name == "clip" && target is Animation an && p.Value.ValueKind == JsonValueKind.String) { an.clipName = p.Value.GetString(); continue; }
 				try
 				{

@@ -19,11 +19,10 @@ namespace UnityEngine
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-		public static Object Load(string path, Type type) { return LoadFrom(Dir, path, type); }
-		/// <summary>Loads the asset "dir/path.ext" of the requested type (cached per file and type).</summary>
-		internal static Object LoadFrom(string dir, string path, Type type)
+		/// <summary>Loads the asset "path.ext" of the requested type (cached per file and type).</summary>
+		public static Object Load(string path, Type type)
 		{
-			string b = Path.Combine(dir, path);
+			string b = Path.Combine(Dir, path);
 			bool text = typeof(TextAsset).IsAssignableFrom(type);
 			foreach (string ext in text ? new[] { ".txt", ".bytes", ".json" } : new[] { ".json", ".png", ".wav", ".ttf", ".txt", ".bytes" })
 			{
@@ -161,15 +160,6 @@ namespace UnityEngine
 		public WrapMode wrapMode { get; set; }
 	}
 
-	/// <summary>A bundle here is the folder of its file, whose assets load like Resources.</summary>
-	public class AssetBundle : Object
-	{
-		string dir;
-		public static AssetBundle LoadFromFile(string path)
-		{
-			if (!File.Exists(path)) { Debug.LogError("Unable to open archive file: " + path); return null; }
-			return new AssetBundle { dir = Path.GetDirectoryName(Path.GetFullPath(path)), name = Path.GetFileNameWithoutExtension(path) };
-		}
-		public T LoadAsset<T>(string name) where T : Object { return dir == null ? null : Resources.LoadFrom(dir, name, typeof(T)) as T; }
-	}
+	/// <summary>A downloaded bundle: only its name (no caller loads assets from one).</summary>
+	public class AssetBundle : Object { }
 }

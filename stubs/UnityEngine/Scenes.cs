@@ -9,22 +9,10 @@ namespace UnityEngine.SceneManagement
 {
 	public enum LoadSceneMode { Single, Additive }
 
-	public struct Scene
-	{
-		readonly string sceneName;
-		internal Scene(string name) { sceneName = name; }
-		public string name => sceneName;
-	}
-
 	public static class SceneManager
 	{
-		internal static string activeName = "";
 		static readonly List<(string name, LoadSceneMode mode, AsyncOperation op)> pending = new List<(string, LoadSceneMode, AsyncOperation)>();
 
-		public static Scene GetActiveScene() { return new Scene(activeName); }
-		public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
-		public static void LoadScene(string sceneName, LoadSceneMode mode) { LoadSceneAsync(sceneName, mode); }
-		public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
 		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
 		{
 			if (ScriptType(sceneName) == null)
@@ -52,15 +40,11 @@ namespace UnityEngine.SceneManagement
 
 		internal static void LoadNow(string name, LoadSceneMode mode)
 		{
-			if (mode == LoadSceneMode.Single)
-			{
-				Engine.UnloadScene();
-				activeName = name;
-			}
+			if (mode == LoadSceneMode.Single) Engine.UnloadScene();
 			if (ScriptType(name) == null) Debug.LogError("Scene '" + name + "' has no MonoBehaviour class of that name.");
 			else new GameObject(name).AddComponent(ScriptType(name));
 		}
 
-		internal static void Reset() { activeName = ""; pending.Clear(); }
+		internal static void Reset() { pending.Clear(); }
 	}
 }

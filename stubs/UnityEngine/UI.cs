@@ -65,8 +65,6 @@ namespace UnityEngine.EventSystems
 		public Vector2 delta { get; set; }
 		public Vector2 pressPosition { get; set; }
 		public bool dragging { get; set; }
-		public GameObject pointerPress { get; set; }
-		public GameObject pointerDrag { get; set; }
 		public Camera pressEventCamera { get; set; }
 	}
 
@@ -95,8 +93,6 @@ namespace UnityEngine.EventSystems
 				downGo = Exec<IPointerDownHandler>(hit, h => h.OnPointerDown(ev));
 				clickGo = Handler<IPointerClickHandler>(hit);
 				dragGo = Handler<IDragHandler>(hit) ?? Handler<IBeginDragHandler>(hit) ?? Handler<IEndDragHandler>(hit);
-				ev.pointerPress = clickGo ?? downGo;
-				ev.pointerDrag = dragGo;
 				last = p;
 			}
 			else if (ev != null && Input.GetMouseButton(0))
@@ -182,12 +178,10 @@ namespace UnityEngine.UI
 
 	public class Image : Graphic
 	{
-		public enum Type { Simple, Sliced, Tiled, Filled }
 		float fill = 1f;
 		public Sprite sprite { get; set; }
 		Sprite over;
 		public Sprite overrideSprite { get { return over != null ? over : sprite; } set { over = value; } }
-		public Type type { get; set; }
 		public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); } }
 	}
 

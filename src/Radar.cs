@@ -7,7 +7,6 @@ using UnityEngine;
 public class Radar
 {
     public Vector3 start;
-    public Vector3 target;
     public Vector3 velocity;
     public float sec;
     public float gravity;
@@ -15,7 +14,6 @@ public class Radar
     public Radar(Vector3 s, Vector3 t, float time, float g)
     {
         start = s;
-        target = t;
         sec = time;
         gravity = g;
         // Straight-line speed plus the upward part gravity takes back over the flight.

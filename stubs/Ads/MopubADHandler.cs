@@ -27,11 +27,9 @@ public class MopubADHandler : BaseADHandler
 	}
 
 	/// <summary>Units whose ad is loaded and not shown yet.</summary>
-	public readonly HashSet<string> loadedUnits = new HashSet<string>();
+	readonly HashSet<string> loadedUnits = new HashSet<string>();
 	/// <summary>Banner units on screen and where.</summary>
-	public readonly Dictionary<string, eBannerADPosition> shownBanners = new Dictionary<string, eBannerADPosition>();
-	/// <summary>Count of ads shown (rewarded videos and interstitials).</summary>
-	public int shownCount;
+	readonly Dictionary<string, eBannerADPosition> shownBanners = new Dictionary<string, eBannerADPosition>();
 
 	readonly List<KeyValuePair<int, Action>> pending = new List<KeyValuePair<int, Action>>();
 
@@ -114,7 +112,6 @@ public class MopubADHandler : BaseADHandler
 			TriggerAdShow(unitId, false);
 			return false;
 		}
-		shownCount++;
 		Debug.Log("MoPub: " + kind + " shown: " + unitId);
 		TriggerAdShow(unitId, true);
 		return true;

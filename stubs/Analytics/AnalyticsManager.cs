@@ -1,23 +1,13 @@
 // Stand-in for the game's analytics SDK wrapper (AnalyticsManager): InitAnalytics and SetEvent as the
-// scripts call them; events are counted by name and each is written as a log line (nothing is sent).
-using System.Collections.Generic;
+// scripts call them; each is written as a log line (nothing is sent).
 using UnityEngine;
 
 public class AnalyticsManager
 {
-	public static AnalyticsManager inst = new AnalyticsManager();
-
-	static AnalyticsManager()
-	{
-		Engine.OnReset += () => inst = new AnalyticsManager();
-	}
-
-	public bool inited;
-	public readonly Dictionary<string, int> eventCounts = new Dictionary<string, int>();
+	public static readonly AnalyticsManager inst = new AnalyticsManager();
 
 	public void InitAnalytics()
 	{
-		inited = true;
 		Debug.Log("Analytics: init");
 	}
 
@@ -28,9 +18,6 @@ public class AnalyticsManager
 
 	public void SetEvent(string eventName, string value)
 	{
-		int n;
-		eventCounts.TryGetValue(eventName, out n);
-		eventCounts[eventName] = n + 1;
 		Debug.Log("Analytics: event " + eventName + (value == null ? "" : " = " + value));
 	}
 }

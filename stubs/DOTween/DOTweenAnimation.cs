@@ -1,7 +1,7 @@
 // Stand-in for DOTween's DOTweenAnimation component (DG.Tweening): a tween set up in the prefab
 // (what to animate, to what value, how long, delay, ease, loops, relative, autoplay, autokill) that
-// the scripts drive with DOPlay, DORestart, DOPause and DOKill. Move/Rotate/Scale/Punch act on this
-// object's transform; Fade and Color on the Image or Text of this object.
+// the scripts drive with DOPlay, DORestart, DOPause and DOKill. LocalMove/LocalRotate/Scale (the kinds
+// the prefabs use) act on this object's transform; Fade on the Image or Text of this object.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -9,7 +9,7 @@ namespace DG.Tweening
 {
 	public enum DOTweenAnimationType
 	{
-		None, Move, LocalMove, Rotate, LocalRotate, Scale, Fade, Color, PunchPosition, PunchRotation, PunchScale
+		None, LocalMove, LocalRotate, Scale, Fade
 	}
 
 	public class DOTweenAnimation : MonoBehaviour
@@ -24,14 +24,10 @@ namespace DG.Tweening
 		public bool isIndependentUpdate;
 		public bool autoPlay = true;
 		public bool autoKill = true;
-		/// <summary>Move, Rotate, Scale targets and the punch vector.</summary>
+		/// <summary>Move, Rotate and Scale targets.</summary>
 		public Vector3 endValueV3;
 		/// <summary>Fade target alpha.</summary>
 		public float endValueFloat;
-		public Color endValueColor = Color.white;
-		/// <summary>Punch only.</summary>
-		public int vibrato = 10;
-		public float elasticity = 1f;
 
 		Tween tween;
 
@@ -58,16 +54,10 @@ namespace DG.Tweening
 			Transform t = transform;
 			switch (animationType)
 			{
-				case DOTweenAnimationType.Move: return t.DOMove(endValueV3, duration);
 				case DOTweenAnimationType.LocalMove: return t.DOLocalMove(endValueV3, duration);
-				case DOTweenAnimationType.Rotate: return t.DORotate(endValueV3, duration);
 				case DOTweenAnimationType.LocalRotate: return t.DOLocalRotate(endValueV3, duration);
 				case DOTweenAnimationType.Scale: return t.DOScale(endValueV3, duration);
-				case DOTweenAnimationType.PunchPosition: return t.DOPunchPosition(endValueV3, duration, vibrato, elasticity);
-				case DOTweenAnimationType.PunchRotation: return t.DOPunchRotation(endValueV3, duration, vibrato, elasticity);
-				case DOTweenAnimationType.PunchScale: return t.DOPunchScale(endValueV3, duration, vibrato, elasticity);
 				case DOTweenAnimationType.Fade:
-				case DOTweenAnimationType.Color:
 				{
 					Graphic g = GetComponent<Image>();
 					if (g == null) g = GetComponent<Text>();
@@ -76,9 +66,7 @@ namespace DG.Tweening
 						Debug.LogWarning("DOTweenAnimation on " + name + ": no Image or Text to " + animationType);
 						return null;
 					}
-					return animationType == DOTweenAnimationType.Fade
-						? ShortcutExtensions.Alpha(g, endValueFloat, duration)
-						: ShortcutExtensions.Tint(g, endValueColor, duration);
+					return ShortcutExtensions.Alpha(g, endValueFloat, duration);
 				}
 				default: return null;
 			}

@@ -150,12 +150,6 @@ namespace DG.Tweening
 			return DOScale(t, new Vector3(endValue, endValue, endValue), duration);
 		}
 
-		/// <summary>World euler angles, the shortest way round.</summary>
-		public static Tweener DORotate(this Transform t, Vector3 endValue, float duration)
-		{
-			return Angles(t, () => t.eulerAngles, v => t.eulerAngles = v, endValue, duration);
-		}
-
 		public static Tweener DOLocalRotate(this Transform t, Vector3 endValue, float duration)
 		{
 			return Angles(t, () => t.localEulerAngles, v => t.localEulerAngles = v, endValue, duration);

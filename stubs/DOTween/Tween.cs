@@ -22,11 +22,8 @@ namespace DG.Tweening
 
 	public enum LoopType { Restart, Yoyo }
 
-	public enum Ease
-	{
-		Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad,
-		InCubic, OutCubic, InOutCubic, InBack, OutBack, InOutBack
-	}
+	/// <summary>The eases the scripts and prefabs name.</summary>
+	public enum Ease { Linear, OutQuad, OutBack }
 
 	public abstract class Tween
 	{
@@ -146,23 +143,7 @@ namespace DG.Tweening
 			switch (e)
 			{
 				case Ease.Linear: return t;
-				case Ease.InSine: return 1f - MathF.Cos(t * MathF.PI / 2f);
-				case Ease.OutSine: return MathF.Sin(t * MathF.PI / 2f);
-				case Ease.InOutSine: return -(MathF.Cos(MathF.PI * t) - 1f) / 2f;
-				case Ease.InQuad: return t * t;
-				case Ease.InOutQuad: return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
-				case Ease.InCubic: return t * t * t;
-				case Ease.OutCubic: return 1f - (1f - t) * (1f - t) * (1f - t);
-				case Ease.InOutCubic: return t < 0.5f ? 4f * t * t * t : 1f - 4f * (1f - t) * (1f - t) * (1f - t);
-				case Ease.InBack: return t * t * ((Back + 1f) * t - Back);
 				case Ease.OutBack: { float u = t - 1f; return 1f + u * u * ((Back + 1f) * u + Back); }
-				case Ease.InOutBack:
-				{
-					float b = Back * 1.525f;
-					return t < 0.5f
-						? 2f * t * t * ((b + 1f) * 2f * t - b)
-						: 1f + 2f * (t - 1f) * (t - 1f) * ((b + 1f) * 2f * (t - 1f) + b);
-				}
 				default: return 1f - (1f - t) * (1f - t); // OutQuad, DOTween's default
 			}
 		}

@@ -12,7 +12,7 @@ namespace LunarConsolePlugin
 {
 	public static class LunarConsole
 	{
-		public static readonly Dictionary<string, CAction> registeredActions = new Dictionary<string, CAction>();
+		static readonly Dictionary<string, CAction> registeredActions = new Dictionary<string, CAction>();
 		static int nextActionId;
 
 		static LunarConsole()

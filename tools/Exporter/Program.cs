@@ -1,7 +1,7 @@
 // Table exporter: reads each Assets/Tables/<Name>.tsv with the game's DataTable and <Name>.GetData(DataRow),
 // fills a DataSources and writes Assets/StreamingAssets/Protos/DataSources.bytes.
 // Run from the project root: dotnet run --project tools/Exporter [-- PROJECT_ROOT]
-// (default root: the first folder holding Assets/, walking up from the current directory).
+// (default root: the engine stand-in's Engine.ProjectRoot, the first folder holding Assets/).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -13,8 +13,8 @@ static class Exporter
     {
         // DataRow parses floats with the current culture; the tables use '.' decimals.
         CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-        string root = args.Length > 0 ? Path.GetFullPath(args[0]) : FindRoot(Directory.GetCurrentDirectory()) ?? FindRoot(AppContext.BaseDirectory);
-        if (root == null || !Directory.Exists(Path.Combine(root, "Assets", "Tables")))
+        string root = args.Length > 0 ? Path.GetFullPath(args[0]) : UnityEngine.Engine.ProjectRoot;
+        if (!Directory.Exists(Path.Combine(root, "Assets", "Tables")))
         {
             Console.Error.WriteLine("No Assets/Tables found; pass the project root as the argument.");
             return 1;
@@ -39,13 +39,5 @@ static class Exporter
         foreach (DataRow row in new DataTable(File.ReadAllText(Path.Combine(dir, name + ".tsv"))))
             list.Add(getData(row));
         Console.WriteLine(name + ": " + list.Count + " rows");
-    }
-
-    static string FindRoot(string dir)
-    {
-        for (var d = new DirectoryInfo(dir); d != null; d = d.Parent)
-            if (Directory.Exists(Path.Combine(d.FullName, "Assets")))
-                return d.FullName;
-        return null;
     }
 }

@@ -8,7 +8,7 @@ public class BootTests : Play
 		Boot();
 		Assert.Equal(1, Save.startGameTime);
 		Assert.Equal(1, Save.playTime);
-		Assert.True(UI("SignUpPanel/Bg/Viewport/Content/Day1").GetComponent<UnityEngine.UI.Button>().interactable);
+		Assert.True(Enabled("SignUpPanel/Bg/Viewport/Content/Day1"));
 		Assert.Equal("0", TextOf("SignUpPanel/MoneyBar/MoneyArea/MoneyLb"));
 		NoExceptions();
 	}

@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 using System.Threading.Tasks;
 using CFramework;
 using UnityEngine;
@@ -18,15 +16,8 @@ public class ExtraScene : MonoBehaviour { }
 /// <summary>Jobs 18-23: the UI framework, scenes, tables, saves, web and files, record and replay, ball arcs.</summary>
 public class FrameworkTests : Play
 {
-	public FrameworkTests() { CultureInfo.CurrentCulture = CultureInfo.InvariantCulture; }
-
 	/// <summary>Runs frames until done holds (web requests finish in real time), at most 10 s.</summary>
-	void Until(Func<bool> done)
-	{
-		for (var end = DateTime.Now.AddSeconds(10); !done() && DateTime.Now < end; Thread.Sleep(2))
-			Engine.Step();
-		Assert.True(done(), "timed out");
-	}
+	static void Answer(Func<bool> done) { Assert.True(Answered(done, 10000), "timed out"); }
 
 	[Fact]
 	public void UIManagerOpensPanelsOnceSharesTheMaskAndClosesByRule()
@@ -104,19 +95,19 @@ public class FrameworkTests : Play
 		var progress = new List<float>();
 		int finished = 0;
 		Mgr.sceneMgr.ChangeScene("S1_StartScene", progress.Add, () => finished++);
-		Until(() => finished == 1);
+		Answer(() => finished == 1);
 		Wait(0.1f);
 		Assert.NotNull(Mgr.uiMgr.Get<TapToStartPanel>());
 
 		Mgr.sceneMgr.ChangeScene(new List<string> { "S1_StartScene", "ExtraScene" }, progress.Add, () => finished++);
-		Until(() => finished == 2);
+		Answer(() => finished == 2);
 		Assert.True(GameObject.Find("ExtraScene") != null && GameObject.Find("S1_StartScene") != null);
 
 		var data = new SceneData { sceneNames = { "S1_StartScene" }, requirePrefabs = { "coin", "bullet", "Ball" }, requireUIs = { "LoadingPanel" } };
 		progress.Clear();
 		Mgr.sceneMgr.ChangeScene(data, progress.Add, () => finished++);
 		Assert.True(Mgr.sceneMgr.isLoadingScene);
-		Until(() => finished == 3);
+		Answer(() => finished == 3);
 		Assert.False(Mgr.sceneMgr.isLoadingScene);
 		// Scenes fill 0..0.7 of the progress, the cache the rest.
 		Assert.Equal(progress.OrderBy(p => p), progress);
@@ -283,39 +274,39 @@ public class FrameworkTests : Play
 			var progress = new List<float>();
 			bool updated = false;
 			new UpdateFile(Mgr.loadMgr, local, url + "a.txt").UpdateLocalFile(() => updated = true, progress.Add, e => err = e);
-			Until(() => updated);
+			Answer(() => updated);
 			Assert.Equal("fresh", File.ReadAllText(local));
 			Assert.Equal(1f, progress.Last());
 			// A failed update leaves no local copy.
 			new UpdateFile(Mgr.loadMgr, local, url + "gone.txt").UpdateLocalFile(() => updated = false, null, e => err = e);
-			Until(() => err != null);
+			Answer(() => err != null);
 			Assert.Contains("404", err);
 			Assert.True(updated && !File.Exists(local));
 
 			Mgr.webMgr.SendWebRequest(url + "a.txt", s => text = s, e => err = e);
-			Until(() => text != null);
+			Answer(() => text != null);
 			Assert.Equal("fresh", text);
 			err = null;
 			Mgr.webMgr.SendWebRequest(url + "nope", s => text = s, e => err = e);
-			Until(() => err != null);
+			Answer(() => err != null);
 			Assert.Contains("404", err);
 
 			List<string> saved = null;
 			var to = new List<string> { Path.Combine(saveDir, "dl", "a.txt"), Path.Combine(saveDir, "dl", "ball.png") };
 			Mgr.loadMgr.LoadFromWeb(new List<string> { url + "a.txt", url + "ball.png" }, to, null, s => saved = s, e => err = e);
-			Until(() => saved != null);
+			Answer(() => saved != null);
 			Assert.Equal(to, saved);
 			Assert.Equal(png, File.ReadAllBytes(to[1]));
 
 			List<object> loaded = null;
 			Mgr.loadMgr.LoadFromLocal(to, new List<eAssetType> { eAssetType.Text, eAssetType.Texture }, null, o => loaded = o, e => err = e);
-			Until(() => loaded != null);
+			Answer(() => loaded != null);
 			Assert.Equal("fresh", loaded[0]);
 			Texture2D tex = Mgr.assetMgr.LoadFromResource<Texture2D>(eAssetType.Texture, "ball_01");
 			Assert.Equal(tex.width, ((Texture2D)loaded[1]).width);
 			err = null;
 			Mgr.loadMgr.LoadFromLocal(Path.Combine(saveDir, "none.txt"), eAssetType.Text, null, o => loaded = null, e => err = e);
-			Until(() => err != null);
+			Answer(() => err != null);
 			Assert.NotNull(loaded);
 		}
 		NoExceptions();

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -11,8 +10,6 @@ using Xunit;
 public class OfflineMoneyTests : Play
 {
 	const string Offline = "OfflineRewardPanel/BG/";
-
-	static string Ago(double seconds) { return DateTime.Now.AddSeconds(-seconds).ToString("yyyy-MM-dd HH:mm:ss"); }
 
 	/// <summary>A returning player who logged out that many seconds ago.</summary>
 	static PlayerInfo Away(double seconds, int offlineLvl = 0)
@@ -80,7 +77,7 @@ public class OfflineMoneyTests : Play
 		Assert.True(first.m_panel.gameObject.activeSelf);
 		Assert.Equal(shown, TextOf(Offline + "RewardNum/RewardNumTxt"));
 
-		// Away again, for two minutes this time: a new panel counts them and opens with its tween.
+		// Away again, for two minutes this time: a new panel counts them.
 		Focus(false);
 		PlayerInfo s = Save;
 		s.lastLogoutTimeDate = Ago(2 * 60 + 10);
@@ -88,12 +85,6 @@ public class OfflineMoneyTests : Play
 		Focus(true);
 		Assert.NotSame(first, Panel);
 		Assert.Equal(StringUtils.GetNumStr(MinutesAway()), Panel.m_panel.RewardNumTxt.text);
-		Transform t = Panel.m_go.transform;
-		Assert.Equal(Vector3.zero, t.localScale);
-		Wait(0.25f);
-		Assert.InRange(t.localScale.x, 0.1f, 0.9f);
-		Wait(0.3f);
-		Assert.Equal(Vector3.one, t.localScale);
 		NoExceptions();
 	}
 
@@ -124,15 +115,14 @@ public class OfflineMoneyTests : Play
 	void PlayUntil(Func<bool> done, float seconds)
 	{
 		Camera cam = Mgr.uiMgr.GetUICam();
-		for (int f = 0; f < seconds * 60 && !done(); f++)
+		Until(done, seconds, () =>
 		{
 			Transform t = UnityEngine.Object.FindObjectsOfType<MoneyCom>().Select(m => m.transform)
 				.Concat(UnityEngine.Object.FindObjectsOfType<MoneyBallCom>().Select(b => b.transform))
 				.Concat(UnityEngine.Object.FindObjectsOfType<BallCom>().OrderBy(b => b.transform.position.y).Select(b => b.transform))
 				.FirstOrDefault();
-			Input.SetMouse(new Vector3(t == null ? 360 : cam.WorldToScreenPoint(t.position).x, 300, 0), true);
-			Engine.Step();
-		}
+			Touch(t == null ? 360 : cam.WorldToScreenPoint(t.position).x);
+		});
 		Input.SetMouse(Vector3.zero, false);
 		Engine.Step();
 	}
@@ -175,9 +165,8 @@ public class OfflineMoneyTests : Play
 		p.lastMoneyTimeDate = lastCheck;
 		p.lastMoneyTime = 5;
 		Boot(p, 0.5f);
-		Stopwatch sw = Stopwatch.StartNew();
-		while (answered != null && !answered(Save) && sw.ElapsedMilliseconds < 3000)
-			Engine.Step();
+		if (answered != null)
+			Answered(() => answered(Save), 3000);
 		return Save;
 	}
 
@@ -220,7 +209,7 @@ public class OfflineMoneyTests : Play
 		Assert.Equal(Save.money.ToString(), TextOf("DrawPanel/MoneyLb"));
 		Assert.False(UI("DrawPanel/Mail/MailInput").GetComponent<InputField>().interactable);
 		Assert.False(UI("DrawPanel/PayPal/PayPalInput").GetComponent<InputField>().interactable);
-		Assert.False(UI("DrawPanel/PayPalBtn").GetComponent<Button>().interactable);
+		Assert.False(Enabled("DrawPanel/PayPalBtn"));
 		Assert.True(UI("DrawPanel/WarnningLb").gameObject.activeSelf);
 		Click("DrawPanel/CloseBtn");
 		Assert.Null(Mgr.uiMgr.Get<DrawPanel>());

@@ -1,8 +1,10 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -23,6 +25,7 @@ public abstract class Play : IDisposable
 		Directory.CreateDirectory(saveDir);
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", saveDir);
 		Engine.OnLog += Log;
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		// The game's statics outlive a reset as they outlive a scene load; a new launch starts clean.
 		SignUpPanel.canSignUp = true;
 		ClearListeners();
@@ -30,6 +33,7 @@ public abstract class Play : IDisposable
 		Static(typeof(ChapterWaitState), "evaluteTime", 0);
 		Static(typeof(ChapterEndState), "adTime", 0);
 		AppStatic.hasMoneyBall = AppStatic.isPausedGame = false;
+		AppStatic.hasAd = true;
 		AppStatic.bulletTimeScale = AppStatic.carTimeScale = AppStatic.ballTimeScale = AppStatic.skillTimeScale = 1;
 	}
 
@@ -52,22 +56,15 @@ public abstract class Play : IDisposable
 		Engine.Reset();
 	}
 
-	/// <summary>Boots a launch, with a save written beforehand when one is given.</summary>
+	/// <summary>Boots a launch (again, within a test, as a new one), with a save written beforehand when one is given.</summary>
 	protected void Boot(PlayerInfo save = null, float seconds = 3)
 	{
 		if (save != null)
 			File.WriteAllText(Path.Combine(saveDir, "PlayerInfo.json"), LitJson.JsonMapper.ToJson(save));
 		AppStatic.isFocusedGame = false;
+		ClearListeners();
 		Engine.Boot("S0_InitScene");
 		Wait(seconds);
-	}
-
-	/// <summary>Another launch within the same test.</summary>
-	protected void Relaunch(PlayerInfo save)
-	{
-		Engine.Reset();
-		ClearListeners();
-		Boot(save);
 	}
 
 	/// <summary>A save past the first play and the day's sign-in, so the start screen shows.</summary>
@@ -81,7 +78,40 @@ public abstract class Play : IDisposable
 		return p;
 	}
 
+	/// <summary>The time that many seconds ago, as the save writes dates.</summary>
+	protected static string Ago(double seconds) { return DateTime.Now.AddSeconds(-seconds).ToString("yyyy-MM-dd HH:mm:ss"); }
+
 	protected void Wait(float seconds) { Engine.Run(seconds); }
+
+	/// <summary>Runs frames (each one step, or the given action) until done, at most maxSec.</summary>
+	protected static void Until(Func<bool> done, float maxSec, Action frame = null)
+	{
+		for (int f = 0; f < maxSec * 60 && !done(); f++) (frame ?? Engine.Step)();
+		Assert.True(done(), "not reached in " + maxSec + " s");
+	}
+
+	/// <summary>Runs frames until done holds or ms of real time pass (web requests finish in real time); says whether it holds.</summary>
+	protected static bool Answered(Func<bool> done, int ms)
+	{
+		for (var end = DateTime.Now.AddMilliseconds(ms); !done() && DateTime.Now < end; Thread.Sleep(2))
+			Engine.Step();
+		return done();
+	}
+
+	/// <summary>One frame with the finger held at screen x (and y).</summary>
+	protected static void Touch(float x, float y = 300)
+	{
+		Input.SetMouse(new Vector3(x, y, 0), true);
+		Engine.Step();
+	}
+
+	/// <summary>A drag as the host's: press, the given frames of moves, release.</summary>
+	protected static void Drag(float x1, float y1, float x2, float y2, int frames)
+	{
+		for (int i = 0; i <= frames; i++) Touch(x1 + (x2 - x1) * i / frames, y1 + (y2 - y1) * i / frames);
+		Input.SetMouse(new Vector3(x2, y2, 0), false);
+		Engine.Step();
+	}
 
 	protected PlayerInfo Save { get { return Mgr.saveMgr.Load<PlayerInfo>(); } }
 
@@ -93,6 +123,10 @@ public abstract class Play : IDisposable
 	}
 
 	protected string TextOf(string path) { return UI(path).GetComponent<Text>().text; }
+
+	protected bool Shown(string path) { return UI(path).gameObject.activeInHierarchy; }
+
+	protected bool Enabled(string path) { return UI(path).GetComponent<Button>().interactable; }
 
 	protected void Click(string path)
 	{

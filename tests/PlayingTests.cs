@@ -27,29 +27,8 @@ public class PlayingTests : Play
 
 	static BaseState SkillOf(CarCom car) { return ((FSM)typeof(CarCom).GetField("skillFSM", Any).GetValue(car)).GetCurrentState(); }
 
-	bool Shown(string path) { return UI(path).gameObject.activeInHierarchy; }
-
-	/// <summary>One frame with the finger held at screen x (and y).</summary>
-	static void Touch(float x, float y = 300)
-	{
-		Input.SetMouse(new Vector3(x, y, 0), true);
-		Engine.Step();
-	}
-
-	/// <summary>A swipe as the host's drag: press, 0.2 s of moves, release.</summary>
-	static void Swipe(float x1, float y1, float x2, float y2)
-	{
-		for (int i = 0; i <= 12; i++) Touch(x1 + (x2 - x1) * i / 12, y1 + (y2 - y1) * i / 12);
-		Input.SetMouse(new Vector3(x2, y2, 0), false);
-		Engine.Step();
-	}
-
-	/// <summary>Runs frames (each one step, or the given action) until done, at most maxSec.</summary>
-	static void Until(Func<bool> done, float maxSec, Action frame = null)
-	{
-		for (int f = 0; f < maxSec * 60 && !done(); f++) (frame ?? Engine.Step)();
-		Assert.True(done(), "not reached in " + maxSec + " s");
-	}
+	/// <summary>A down swipe as the host's drag: press, 0.2 s of moves, release.</summary>
+	static void SwipeDown(float x) { Drag(x, 700, x, 200, 12); }
 
 	// The player's view of a ball's next 1.2 s (60 steps of 0.02 s): x and lowest y (root units).
 	readonly float[,] bx = new float[16, 60], by = new float[16, 60];
@@ -111,8 +90,7 @@ public class PlayingTests : Play
 		ChapterCom ch = Chapter;
 		Until(() => ch.GetCurrentState() is ChapterEndState, maxSec, () =>
 		{
-			Button skill = UI(Info + "SkillBtn").GetComponent<Button>();
-			if (skill.interactable && ch.currentBalls.Count > 0) Click(Info + "SkillBtn");
+			if (Enabled(Info + "SkillBtn") && ch.currentBalls.Count > 0) Click(Info + "SkillBtn");
 			else Touch(ch.carCom.isDead ? Input.mousePosition.x : Steer(ch));
 			if (eachFrame != null && !(ch.GetCurrentState() is ChapterEndState)) eachFrame(ch);
 		});
@@ -151,7 +129,7 @@ public class PlayingTests : Play
 		Assert.InRange(Time.unscaledTime - swiped, 5f, 5.1f);
 		Assert.Equal(0, Time.timeScale);
 		Assert.True(Save.firstPlay);
-		Swipe(360, 700, 360, 200);
+		SwipeDown(360);
 		Assert.Equal((eCarType)ch.carCom.data.data.CarType + "CarSkill", SkillOf(ch.carCom).GetType().Name);
 		Assert.False(Save.firstPlay);
 		Until(() => Shown("TutorialPanel/CarShow"), 3);
@@ -238,7 +216,7 @@ public class PlayingTests : Play
 		var extraGuns = new List<eCarType>();
 		foreach (CarData car in Mgr.protoMgr.GetData().m_CarData.ToList())
 		{
-			Relaunch(Owning(car.Id));
+			Boot(Owning(car.Id));
 			Click(Tap + "TapBtn");
 			ChapterCom ch = Chapter;
 			CarCom c = ch.carCom;
@@ -253,7 +231,7 @@ public class PlayingTests : Play
 			if (fired.Any(n => n != bullet)) extraGuns.Add(type);
 			Click(Info + "SkillBtn");
 			Assert.Equal(type + "CarSkill", SkillOf(c).GetType().Name);
-			Assert.False(UI(Info + "SkillBtn").GetComponent<Button>().interactable);
+			Assert.False(Enabled(Info + "SkillBtn"));
 			Until(() => Running[type](c), 0.5f, () => Touch(Steer(ch)));
 			Until(() => !(SkillOf(c) is CarSkill), 12, () => Touch(Steer(ch)));
 			Assert.False(c.isDead);
@@ -357,7 +335,7 @@ public class PlayingTests : Play
 		Until(() => roll.currentState == eRollNumState.WaitToStop, 5); // the roller at full speed
 		Click(End + "WatchVideoBtn");
 		Assert.Contains("MoPub: rewarded video shown: YOUR_REWARDED_VIDEO_AD_UNIT_ID", log);
-		Assert.False(UI(End + "CollectBtn").GetComponent<Button>().interactable);
+		Assert.False(Enabled(End + "CollectBtn"));
 		Until(() => Mgr.uiMgr.Get<TapToStartPanel>() != null, 8);
 		Assert.Contains(roll.selectedTxt, roll.percents.Select(o => o.txt));
 		Assert.Equal(40 + StringUtils.GetNumInt(roll.selectedTxt), Save.gold);
@@ -371,19 +349,15 @@ public class PlayingTests : Play
 	{
 		Boot(Returning());
 		AppStatic.hasAd = false;
-		try
-		{
-			Click(Tap + "TapBtn");
-			ChapterCom ch = Chapter;
-			HoldUntilHit();
-			bool offered = false;
-			Until(() => ch.GetCurrentState() is ChapterEndState, 1, () => { Touch(360); offered |= Mgr.uiMgr.Get<GameRebornPanel>() != null; });
-			Assert.False(offered);
-			Assert.Equal(1, Time.timeScale);
-			Assert.False(Shown(End + "WatchVideoBtn"));
-			Assert.True(Shown(End + "FailedArea"));
-		}
-		finally { AppStatic.hasAd = true; }
+		Click(Tap + "TapBtn");
+		ChapterCom ch = Chapter;
+		HoldUntilHit();
+		bool offered = false;
+		Until(() => ch.GetCurrentState() is ChapterEndState, 1, () => { Touch(360); offered |= Mgr.uiMgr.Get<GameRebornPanel>() != null; });
+		Assert.False(offered);
+		Assert.Equal(1, Time.timeScale);
+		Assert.False(Shown(End + "WatchVideoBtn"));
+		Assert.True(Shown(End + "FailedArea"));
 		NoExceptions();
 	}
 
@@ -393,7 +367,7 @@ public class PlayingTests : Play
 		Boot(Returning(), 0.5f);
 		PlayerInfo p = Returning();
 		p.currentLevel = DataExtensions.GetMaxChapterId();
-		Relaunch(p);
+		Boot(p);
 		Click(Tap + "TapBtn");
 		Chapter.End(true);
 		Engine.Step();
@@ -416,21 +390,19 @@ public class PlayingTests : Play
 		Click(Tap + "TapBtn");
 		ChapterCom ch = Chapter;
 		CarCom c = ch.carCom;
-		Swipe(360, 700, 360, 200);
+		SwipeDown(360);
 		Assert.IsType<NormalCarSkill>(SkillOf(c));
 		Until(() => !(SkillOf(c) is CarSkill), 4, () => Touch(Steer(ch)));
 		float ended = Time.unscaledTime;
 		Until(() => Time.unscaledTime - ended > 1.5f, 2, () => Touch(Steer(ch)));
-		float x = Steer(ch);
-		Swipe(x, 700, x, 200);
+		SwipeDown(Steer(ch));
 		Assert.IsNotType<NormalCarSkill>(SkillOf(c));
 		Click(Info + "StopBtn");
 		Wait(2);
 		Click(Info + "ContinueBtn");
-		Until(() => UI(Info + "SkillBtn").GetComponent<Button>().interactable, 12, () => Touch(Steer(ch)));
+		Until(() => Enabled(Info + "SkillBtn"), 12, () => Touch(Steer(ch)));
 		Assert.InRange(Time.unscaledTime - ended, c.data.GetSkillCD() + 2, c.data.GetSkillCD() + 2.1f);
-		x = Steer(ch);
-		Swipe(x, 700, x, 200);
+		SwipeDown(Steer(ch));
 		Assert.IsType<NormalCarSkill>(SkillOf(c));
 		NoExceptions();
 	}

@@ -1,4 +1,3 @@
-using System;
 using System.Reflection;
 using LunarConsolePlugin;
 using UnityEngine;
@@ -20,13 +19,9 @@ public class StartScreenTests : Play
 	{
 		PlayerInfo p = Returning(gold);
 		p.signupDays = days;
-		p.lastSignupDate = DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd HH:mm:ss");
+		p.lastSignupDate = Ago(86400);
 		return p;
 	}
-
-	bool Active(string path) { return UI(path).gameObject.activeInHierarchy; }
-
-	bool Enabled(string path) { return UI(path).GetComponent<Button>().interactable; }
 
 	/// <summary>The tab this session may upgrade by video (drawn by the panel at random).</summary>
 	int AdTab() { return (int)typeof(TapToStartPanel).GetField("selectNum", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Mgr.uiMgr.Get<TapToStartPanel>()); }
@@ -57,9 +52,9 @@ public class StartScreenTests : Play
 	{
 		Boot(SignedYesterday(7));
 		Assert.NotNull(Mgr.uiMgr.Get<TapToStartPanel>());
-		Relaunch(Returning());
+		Boot(Returning());
 		Assert.Null(Mgr.uiMgr.Get<SignUpPanel>());
-		Relaunch(SignedYesterday(3, 10));
+		Boot(SignedYesterday(3, 10));
 		Assert.True(Enabled(Day + "4"));
 		Click("SignUpPanel/CloseBtn");
 		Wait(3);
@@ -93,9 +88,9 @@ public class StartScreenTests : Play
 			Assert.Equal(Mgr.localizationMgr.GetStr(keys[t]), TextOf(Info + "InfoTitleTxt"));
 			Assert.NotEqual(keys[t], TextOf(Info + "InfoTitleTxt"));
 			Assert.Equal(value[t], TextOf(Info + "DetailTxt"));
-			Assert.Equal(t != ad, Active(Info + "UpgradeBtn"));
-			Assert.Equal(t == ad, Active(Info + "AdUpgradeBtn"));
-			Assert.Equal(StringUtils.GetNumStr(lvl[t].GetLevelGold()), UI(Info + "UpgradeBtn/UpgradeTxt/UpgradePriceLbTxt").GetComponent<Text>().text);
+			Assert.Equal(t != ad, Shown(Info + "UpgradeBtn"));
+			Assert.Equal(t == ad, Shown(Info + "AdUpgradeBtn"));
+			Assert.Equal(StringUtils.GetNumStr(lvl[t].GetLevelGold()), TextOf(Info + "UpgradeBtn/UpgradeTxt/UpgradePriceLbTxt"));
 		}
 		NoExceptions();
 	}
@@ -150,11 +145,11 @@ public class StartScreenTests : Play
 	{
 		Boot(Returning(0));
 		int ad = AdTab();
-		Assert.True(Active(Info + "UpgradeBtn"));               // the tab opened with the panel keeps the gold button
+		Assert.True(Shown(Info + "UpgradeBtn"));               // the tab opened with the panel keeps the gold button
 		Click(Bar + Tabs[(ad + 1) % 4]);
-		Assert.False(Active(Info + "AdUpgradeBtn"));
+		Assert.False(Shown(Info + "AdUpgradeBtn"));
 		Click(Bar + Tabs[ad]);
-		Assert.False(Active(Info + "UpgradeBtn"));
+		Assert.False(Shown(Info + "UpgradeBtn"));
 		Click(Info + "AdUpgradeBtn");
 		Wait(1);
 		PlayerInfo s = Save;
@@ -162,11 +157,11 @@ public class StartScreenTests : Play
 		for (int t = 0; t < 4; t++)
 			Assert.Equal(t == ad ? 1 : 0, lvl[t]);
 		Assert.Equal(0, s.gold);
-		Assert.True(Active(Info + "UpgradeBtn"));
+		Assert.True(Shown(Info + "UpgradeBtn"));
 		Assert.Equal(StringUtils.GetNumStr(1.GetLevelGold()), TextOf(Info + "UpgradeBtn/UpgradeTxt/UpgradePriceLbTxt"));
 		Click(Bar + Tabs[(ad + 1) % 4]);
 		Click(Bar + Tabs[ad]);
-		Assert.False(Active(Info + "AdUpgradeBtn"));
+		Assert.False(Shown(Info + "AdUpgradeBtn"));
 		NoExceptions();
 	}
 
@@ -193,18 +188,18 @@ public class StartScreenTests : Play
 		PlayerInfo p = Returning();
 		p.currentLevel = 2;
 		Boot(p);
-		Assert.False(Active("TapToStartPanel/MoneyBar/BuyMoneyBtn/BuyMoneyBtn"));
+		Assert.False(Shown("TapToStartPanel/MoneyBar/BuyMoneyBtn/BuyMoneyBtn"));
 		p.currentLevel = 3; p.finishShowBuyMoney = true; p.playTime = 6;
-		Relaunch(p);
-		Assert.False(Active("TapToStartPanel/MoneyBar/BuyMoneyBtn/BuyMoneyBtn"));   // playTime 7
+		Boot(p);
+		Assert.False(Shown("TapToStartPanel/MoneyBar/BuyMoneyBtn/BuyMoneyBtn"));   // playTime 7
 		p.playTime = 5;
-		Relaunch(p);
+		Boot(p);
 		Click("TapToStartPanel/MoneyBar/BuyMoneyBtn/BuyMoneyBtn");
 		Wait(3);
 		Assert.Equal(100, Save.gold);                           // level 0's price is below 100
 		p.damageLvl = p.speedLvl = p.rewardLvl = p.offlineLvl = 60;
 		p.finishShowBuyMoney = false;
-		Relaunch(p);
+		Boot(p);
 		Assert.True(60.GetLevelGold() > 2000);
 		Click("TapToStartPanel/MoneyBar/BuyMoneyBtn/BuyMoneyBtn");
 		Wait(3);
@@ -217,8 +212,8 @@ public class StartScreenTests : Play
 	{
 		Boot(Returning());
 		Click(Top + "SoundBtn");
-		Assert.True(Active(Top + "NoSoundBtn"));
-		Assert.False(Active(Top + "SoundBtn"));
+		Assert.True(Shown(Top + "NoSoundBtn"));
+		Assert.False(Shown(Top + "SoundBtn"));
 		Mgr.audioMgr.PlaySound("coinSound", true);
 		Assert.DoesNotContain("Sound: coinSound", log);
 		Click(Top + "NoSoundBtn");
@@ -226,10 +221,10 @@ public class StartScreenTests : Play
 		Assert.Contains("Sound: coinSound", log);
 		Click(Top + "NoVibrateBtn");
 		Assert.True(AppStatic.playVibrate);
-		Assert.True(Active(Top + "VibrateBtn"));
+		Assert.True(Shown(Top + "VibrateBtn"));
 		Click(Top + "VibrateBtn");
 		Assert.False(AppStatic.playVibrate);
-		Assert.True(Active(Top + "NoVibrateBtn"));
+		Assert.True(Shown(Top + "NoVibrateBtn"));
 		NoExceptions();
 	}
 
@@ -283,16 +278,7 @@ public class StartScreenTests : Play
 
 	void Drag(float x1, float x2)
 	{
-		const float y = 640 + 150;                              // the car bar's row on the screen
-		Input.SetMouse(new Vector3(x1, y), true);
-		Engine.Step();
-		for (int i = 1; i <= 20; i++)
-		{
-			Input.SetMouse(new Vector3(x1 + (x2 - x1) * i / 20, y), true);
-			Engine.Step();
-		}
-		Input.SetMouse(new Vector3(x2, y), false);
-		Engine.Step();
+		Drag(x1, 640 + 150, x2, 640 + 150, 20);                 // the car bar's row on the screen
 		Wait(1);
 	}
 
@@ -346,7 +332,7 @@ public class StartScreenTests : Play
 		Assert.Null(Mgr.uiMgr.Get<EvaluationPanel>());
 		p.startGameTime = 3;
 		SetWaits(8);
-		Relaunch(p);                                            // 9th wait
+		Boot(p);                                            // 9th wait
 		Assert.Null(Mgr.uiMgr.Get<EvaluationPanel>());
 		SceneStatic.ChangeGameScene();
 		Wait(3);                                                // 10th

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using LunarConsolePlugin;
@@ -15,8 +14,6 @@ using Xunit;
 /// <summary>Jobs 24 and 25: the widgets and the utilities.</summary>
 public class UtilityTests : Play
 {
-	public UtilityTests() { CultureInfo.CurrentCulture = CultureInfo.InvariantCulture; }
-
 	static GameObject Make(string name, Transform parent = null, float w = 100, float h = 100)
 	{
 		var g = new GameObject(name);

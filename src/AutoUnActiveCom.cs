@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Own class (written from its callers): deactivates its GameObject destroySec seconds (game time)
-/// after it was last enabled, so pooled pop-ups hide themselves and can be reused.
+/// Deactivates its GameObject destroySec seconds (game time) after it was last enabled, so pooled
+/// pop-ups hide themselves and can be reused.
 /// </summary>
 public class AutoUnActiveCom : MonoBehaviour
 {

@@ -1,10 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// Own class (written from its callers): a pooled bullet. BulletFactory sets speed (world units per
-/// second) and direction; it flies on unscaled time times AppStatic.bulletTimeScale, so slow motion
-/// leaves it at full speed and a pause stops it. A ball it hits calls Dispose; leaving the camera's
-/// view disposes it too. Dispose hands it back to its pool (BulletFactory.UnSpawn).
+/// A pooled bullet. BulletFactory sets speed (world units per second) and direction; it flies on
+/// unscaled time times AppStatic.bulletTimeScale, so slow motion leaves it at full speed and a pause
+/// stops it. A ball it hits calls Dispose; leaving the camera's view disposes it too. Dispose hands
+/// it back to its pool (BulletFactory.UnSpawn).
 /// </summary>
 public class BulletCom : MonoBehaviour
 {

@@ -1,7 +1,7 @@
 /// <summary>
-/// Own class (written from its callers): the reward ball. It bounces, takes hits and splits like any
-/// ball; its death goes through RewardBallDeadState, which drops 20 to 29 coins worth the average
-/// upgrade gold and destroys it at once. It dies only once.
+/// The reward ball. It bounces, takes hits and splits like any ball; its death goes through
+/// RewardBallDeadState, which drops 20 to 29 coins worth the average upgrade gold and destroys it at
+/// once. It dies only once.
 /// </summary>
 public class RewardBallCom : BallCom
 {

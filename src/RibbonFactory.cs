@@ -82,8 +82,7 @@ public class RibbonFactory {
                 t.SetParent(ribbonParent);
                 t.localScale = Vector3.one;
                 t.name = ribbon[chooseNum].name;
-                // Mend: hid the (already hidden) template instead of the spawned ribbon, which
-                // then fell in view all level long; ShowRibbon shows them on a win.
+                // The spawned ribbon stays hidden until ShowRibbon shows it on a win.
                 t.gameObject.SetActive(false);
             }
             ribbonList.Add(t);

@@ -23,7 +23,7 @@ public class S0_InitScene : MonoBehaviour {
 	}
 
 	void InitSelfMgr() {
-		List<string> adKey = new List<string>() { };
+		List<string> adKey = new List<string>() { "AD_UNIT_ID_PLACEHOLDER" };
 		List<string> banner = new List<string>() { "YOUR_INTERSTITIAL_AD_UNIT_ID" };
 		ADManager.inst = new ADManager(adKey, banner, new List<string>() { "REWARDED_AD_UNIT_ID", "YOUR_REWARDED_AD_UNIT_ID", "YOUR_REWARDED_VIDEO_AD_UNIT_ID", "YOUR_REBORN_AD_PLACEMENT_ID" });
 		ADManager.inst.Init();

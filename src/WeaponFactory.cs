@@ -6,8 +6,8 @@ public class WeaponFactory
 {
     private List<WeaponData> datas;
     public Dictionary<WeaponData, GameObject> prefabs = new Dictionary<WeaponData, GameObject>();
-    // Mend: the models GetWeaponModelById hands out, so that a bullet prefab set on one reaches the
-    // weapon CreateWeaponById builds (it used to build from a fresh model, dropping the rename).
+    // The models GetWeaponModelById hands out; CreateWeaponById builds from them, so a bullet
+    // prefab set on one reaches its weapon.
     private Dictionary<int, Weapon> models = new Dictionary<int, Weapon>();
 
     /// <summary>

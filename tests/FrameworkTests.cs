@@ -89,6 +89,17 @@ public class FrameworkTests : Play
 	}
 
 	[Fact]
+	public void TheBannerUnitShowsAndCloses()
+	{
+		Boot(Returning());
+		ADManager.inst.ShowBannerAD("AD_UNIT_ID_PLACEHOLDER", eBannerADPosition.Bottom);
+		ADManager.inst.CloseBannerAD("AD_UNIT_ID_PLACEHOLDER");
+		Assert.Contains("MoPub: banner AD_UNIT_ID_PLACEHOLDER shown at Bottom", log);
+		Assert.Contains("MoPub: banner AD_UNIT_ID_PLACEHOLDER closed", log);
+		NoExceptions();
+	}
+
+	[Fact]
 	public void ChangeSceneLoadsByNameListAndDataReportingProgress()
 	{
 		Boot(Returning());

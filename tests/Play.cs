@@ -35,6 +35,8 @@ public abstract class Play : IDisposable
 		AppStatic.hasMoneyBall = AppStatic.isPausedGame = false;
 		AppStatic.hasAd = true;
 		AppStatic.bulletTimeScale = AppStatic.carTimeScale = AppStatic.ballTimeScale = AppStatic.skillTimeScale = 1;
+		// The engine seeds Random from the clock at every start; the tests repeat their runs.
+		UnityEngine.Random.InitState(0);
 	}
 
 	/// <summary>Listeners of destroyed panels from an earlier launch would hear this one's events.</summary>
@@ -64,6 +66,7 @@ public abstract class Play : IDisposable
 		AppStatic.isFocusedGame = false;
 		ClearListeners();
 		Engine.Boot("S0_InitScene");
+		UnityEngine.Random.InitState(0);
 		Wait(seconds);
 	}
 

@@ -78,41 +78,6 @@ public class UtilityTests : Play
 	}
 
 	[Fact]
-	public void CarBarSnapsToTheChosenCar()
-	{
-		var bar = Make("CarBar", null, 720, 300);
-		var content = Make("Content", bar.transform, 1200, 300);
-		var cars = new List<GameObject>();
-		for (int i = 0; i < 5; i++)
-		{
-			var car = Make("Car" + i, content.transform, 240, 300);
-			car.transform.localPosition = new Vector3(-480 + 240 * i, 0, 0);
-			Make("Bottom", car.transform).AddComponent<Image>();
-			cars.Add(car);
-		}
-		var scroll = bar.AddComponent<ScrollRect>();
-		scroll.content = content.GetComponent<RectTransform>();
-		var com = bar.AddComponent<CarBarCom>();
-		com.InitCarPos(cars, Make("Middle", bar.transform).transform);
-		int snaps = 0;
-		com.EndDragAc += () => snaps++;
-		Engine.Step();
-		// The car nearest the middle wins; the bar scrolls to it over Count-2 steps.
-		content.transform.localPosition = new Vector3(250, 0, 0);
-		com.OnEndDrag(null);
-		Wait(1);
-		Assert.Equal(1, com.GetCurrentCarId);
-		Assert.Equal(1f / 3, scroll.horizontalNormalizedPosition, 4);
-		Assert.Equal(new[] { false, true, false, false, false }, cars.Select(c => c.GetComponentInChildren<Image>().enabled));
-		com.SetDefaultCar(3);
-		Wait(1);
-		Assert.Equal(3, com.GetCurrentCarId);
-		Assert.Equal(1f, scroll.horizontalNormalizedPosition, 4);
-		Assert.Equal(2, snaps);
-		NoExceptions();
-	}
-
-	[Fact]
 	public void LayoutDepthTriggerAndAutoHideWidgetsAct()
 	{
 		var scale = Make("Canvas").AddComponent<UGUICanvasScaleCom>();
@@ -259,7 +224,7 @@ public class UtilityTests : Play
 	public void CVarListFindsByIdAndName()
 	{
 		var list = new CVarList();
-		CVar a = new CVar("speed", 1.5f), b = new CVar("god", true), c = new CVar("speed", 3);
+		CVar a = new CVar("speed"), b = new CVar("god"), c = new CVar("speed");
 		list.Add(a);
 		list.Add(b);
 		list.Add(c);

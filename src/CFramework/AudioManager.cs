@@ -78,7 +78,7 @@ namespace CFramework
 		/// An auto-destroyed sound gets its own source, removed once the clip has played; otherwise
 		/// the shared sound source plays it over whatever it is playing.
 		/// </summary>
-		public void PlaySound(string name, bool autoDestroy = false)
+		public void PlaySound(string name, bool autoDestroy = true)
 		{
 			if (!enable)
 				return;

@@ -412,8 +412,8 @@ namespace CFramework
                 {
                     // 目标obj
                     UIObject go = maskUIs[maskUIs.Count - 1];
-                    // Mend: as AddMask does, the mask goes last first, so the panel's index below
-                    // no longer counts it and the mask lands just under the panel.
+                    // As in AddMask, the mask goes last first, so the index read below puts it just
+                    // under the panel.
                     mask.transform.SetSiblingIndex(999);
 
                     // 目标界面的index

@@ -1,5 +1,5 @@
 // Stand-in for DOTween's DOTweenAnimation component (DG.Tweening): a tween set up in the prefab
-// (what to animate, to what value, how long, delay, ease, loops, relative, autoplay, autokill) that
+// (what to animate, to what value, how long, delay, ease, loops, autoplay, autokill) that
 // the scripts drive with DOPlay, DORestart, DOPause and DOKill. LocalMove/LocalRotate/Scale (the kinds
 // the prefabs use) act on this object's transform; Fade on the Image or Text of this object.
 using UnityEngine;
@@ -20,7 +20,6 @@ namespace DG.Tweening
 		public Ease easeType = Ease.OutQuad;
 		public int loops = 1;
 		public LoopType loopType = LoopType.Restart;
-		public bool isRelative;
 		public bool isIndependentUpdate;
 		public bool autoPlay = true;
 		public bool autoKill = true;
@@ -43,7 +42,6 @@ namespace DG.Tweening
 			tween = Create();
 			if (tween == null) return null;
 			tween.SetDelay(delay).SetEase(easeType).SetLoops(loops, loopType).SetUpdate(isIndependentUpdate);
-			tween.relative = isRelative;
 			tween.autoKill = autoKill;
 			tween.playing = false;
 			return tween;

@@ -12,16 +12,14 @@ namespace DG.Tweening
 	public static class TweenSettingsExtensions
 	{
 		/// <summary>loops -1 repeats forever; 0 counts as 1.</summary>
-		public static T SetLoops<T>(this T t, int loops) where T : Tween
-		{
-			if (t != null) t.loops = loops == 0 ? 1 : loops;
-			return t;
-		}
-
 		public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween
 		{
-			if (t != null) t.loopType = loopType;
-			return SetLoops(t, loops);
+			if (t != null)
+			{
+				t.loops = loops == 0 ? 1 : loops;
+				t.loopType = loopType;
+			}
+			return t;
 		}
 
 		public static T SetEase<T>(this T t, Ease ease) where T : Tween
@@ -62,13 +60,10 @@ namespace DG.Tweening
 	public static class ShortcutExtensions
 	{
 		static readonly Func<Vector3, Vector3, float, Vector3> LerpV3 = (s, e, p) => s + (e - s) * p;
-		static readonly Func<Vector3, Vector3, bool, Vector3> EndV3 = (s, v, rel) => rel ? s + v : v;
-		static readonly Func<Vector3, Vector3, bool, Vector3> EndAngles = (s, v, rel) =>
-			rel ? s + v : s + new Vector3(DeltaAngle(s.x, v.x), DeltaAngle(s.y, v.y), DeltaAngle(s.z, v.z));
+		static readonly Func<Vector3, Vector3, Vector3> EndAngles = (s, v) =>
+			s + new Vector3(DeltaAngle(s.x, v.x), DeltaAngle(s.y, v.y), DeltaAngle(s.z, v.z));
 		static readonly Func<float, float, float, float> LerpF = (s, e, p) => s + (e - s) * p;
-		static readonly Func<float, float, bool, float> EndF = (s, v, rel) => rel ? s + v : v;
 		static readonly Func<Color, Color, float, Color> LerpC = (s, e, p) => s + (e - s) * p;
-		static readonly Func<Color, Color, bool, Color> EndC = (s, v, rel) => rel ? s + v : v;
 
 		static float DeltaAngle(float from, float to)
 		{
@@ -79,7 +74,7 @@ namespace DG.Tweening
 		}
 
 		internal static ValueTweener<T> Make<T>(UnityEngine.Object target, Func<T> get, Action<T> set, T to, float duration,
-			Func<T, T, bool, T> resolveEnd, Func<T, T, float, T> evaluate)
+			Func<T, T, T> resolveEnd, Func<T, T, float, T> evaluate)
 		{
 			var t = new ValueTweener<T>
 			{
@@ -91,7 +86,7 @@ namespace DG.Tweening
 
 		internal static Tweener Vector(Transform tr, Func<Vector3> get, Action<Vector3> set, Vector3 to, float d)
 		{
-			return Make(tr, get, set, to, d, EndV3, LerpV3);
+			return Make(tr, get, set, to, d, null, LerpV3);
 		}
 
 		internal static Tweener Angles(Transform tr, Func<Vector3> get, Action<Vector3> set, Vector3 to, float d)
@@ -104,7 +99,7 @@ namespace DG.Tweening
 		{
 			var o = new PunchOptions { vibrato = vibrato, elasticity = Mathf.Clamp01(elasticity) };
 			float halfWaves = Math.Max(1f, o.vibrato * d);
-			var t = Make(tr, get, set, punch, d, (s, v, rel) => v, (s, v, p) =>
+			var t = Make(tr, get, set, punch, d, null, (s, v, p) =>
 			{
 				float w = MathF.Sin(p * MathF.PI * halfWaves) * (1f - p);
 				if (w < 0f) w *= o.elasticity;
@@ -116,12 +111,12 @@ namespace DG.Tweening
 
 		internal static Tweener Alpha(Graphic g, float to, float d)
 		{
-			return Make(g, () => g.color.a, a => { Color c = g.color; c.a = a; g.color = c; }, to, d, EndF, LerpF);
+			return Make(g, () => g.color.a, a => { Color c = g.color; c.a = a; g.color = c; }, to, d, null, LerpF);
 		}
 
 		internal static Tweener Tint(Graphic g, Color to, float d)
 		{
-			return Make(g, () => g.color, c => g.color = c, to, d, EndC, LerpC);
+			return Make(g, () => g.color, c => g.color = c, to, d, null, LerpC);
 		}
 
 		public static Tweener DOMove(this Transform t, Vector3 endValue, float duration)
@@ -137,7 +132,7 @@ namespace DG.Tweening
 		public static Tweener DOLocalMoveX(this Transform t, float endValue, float duration)
 		{
 			return Make(t, () => t.localPosition.x, x => { Vector3 p = t.localPosition; p.x = x; t.localPosition = p; },
-				endValue, duration, EndF, LerpF);
+				endValue, duration, null, LerpF);
 		}
 
 		public static Tweener DOScale(this Transform t, Vector3 endValue, float duration)

@@ -36,7 +36,7 @@ namespace DG.Tweening
 		internal int loops = 1;
 		internal LoopType loopType;
 		internal Ease ease = Ease.OutQuad;
-		internal bool unscaled, relative, started, complete;
+		internal bool unscaled, started, complete;
 		internal bool playing = true, active = true, autoKill = true;
 
 		internal abstract void Startup();
@@ -118,14 +118,14 @@ namespace DG.Tweening
 		internal Func<T> getter;
 		internal Action<T> setter;
 		internal T endValue;
-		internal Func<T, T, bool, T> resolveEnd;   // (start, endValue, relative) -> end
+		internal Func<T, T, T> resolveEnd;         // (start, endValue) -> end; null: endValue
 		internal Func<T, T, float, T> evaluate;     // (start, end, eased 0..1) -> value
 		T start, end;
 
 		internal override void Startup()
 		{
 			start = getter();
-			end = resolveEnd(start, endValue, relative);
+			end = resolveEnd == null ? endValue : resolveEnd(start, endValue);
 		}
 
 		internal override void Apply(float p)

@@ -92,16 +92,9 @@ namespace PathologicalGames
 
 	public class SpawnPool : MonoBehaviour
 	{
-		/// <summary>The name in PoolManager.Pools; from a prefab it defaults to the GameObject's name.</summary>
+		/// <summary>The name in PoolManager.Pools.</summary>
 		public string poolName = "";
 		readonly List<PrefabPool> prefabPools = new List<PrefabPool>();
-
-		void Awake()
-		{
-			if (string.IsNullOrEmpty(poolName))
-				poolName = name.EndsWith("Pool") ? name.Substring(0, name.Length - 4) : name;
-			PoolManager.Pools.Add(this);
-		}
 
 		void OnDestroy()
 		{

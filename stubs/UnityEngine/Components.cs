@@ -7,8 +7,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
-	public enum RenderingPath { UsePlayerSettings = -1, VertexLit = 0, Forward = 1, DeferredShading = 3 }
+	public enum CameraClearFlags { Skybox = 1, SolidColor = 2 }
+	public enum RenderingPath { UsePlayerSettings = -1, VertexLit = 0 }
 	public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
 
 	/// <summary>Orthographic mapping: the screen's height (1280 px) spans 2*orthographicSize world units.</summary>
@@ -113,7 +113,6 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		public bool enabled { get; set; } = true;
 		public int sortingOrder { get; set; }
 		public Material material { get; set; }
 	}
@@ -139,15 +138,11 @@ namespace UnityEngine
 		internal float duration = 5f, lifetime = 5f, speed = 1f;
 		internal bool loop = true, playOnAwake = true;
 		internal Color color = Color.white;
-		public bool isPlaying => playing;
 		public MainModule main => new MainModule(this);
-		public void Play() { Play(true); }
 		public void Play(bool withChildren)
 		{
 			foreach (var p in Family(withChildren)) { p.t = 0; p.playing = true; }
 		}
-		public void Stop() { Stop(true); }
-		public void Stop(bool withChildren) { foreach (var p in Family(withChildren)) { p.playing = false; p.t = 0; } }
 		IEnumerable<ParticleSystem> Family(bool withChildren) { return withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this }; }
 		void ITick.Tick()
 		{

@@ -93,7 +93,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Destroys every object (DontDestroyOnLoad ones too) without messages, and resets
-		/// time, input, scenes, Random's seed and the asset cache; then raises OnReset.</summary>
+		/// time, input, scenes and the asset cache, and reseeds Random from the clock; then raises OnReset.</summary>
 		public static void Reset()
 		{
 			foreach (var g in objects) MarkDestroyed(g);
@@ -281,7 +281,6 @@ namespace UnityEngine
 				if (y is IEnumerator nested) { co.stack.Push(nested); continue; }
 				co.wait = y;
 				co.frame = Time.frameCount;
-				if (y is WaitForSeconds ws) co.until = Time.time + ws.seconds;
 				return;
 			}
 		}
@@ -297,7 +296,6 @@ namespace UnityEngine
 				bool ready;
 				if (phase != null) ready = w != null && w.GetType() == phase;
 				else if (w is WaitForFixedUpdate || w is WaitForEndOfFrame) ready = false;
-				else if (w is WaitForSeconds) ready = Time.time >= co.until;
 				else if (w is AsyncOperation op) ready = op.isDone;
 				else if (w is Coroutine other) ready = other.done;
 				else ready = co.frame < Time.frameCount;
@@ -465,7 +463,6 @@ namespace UnityEngine
 		public static string version => "1.0";
 		public static string identifier => "com.example.game";
 		public static void OpenURL(string url) { lastOpenedURL = url; Debug.Log("OpenURL: " + url); }
-		public static void Quit() { Debug.Log("Application.Quit"); }
 		internal static void Reset() { lastOpenedURL = null; }
 	}
 

@@ -9,7 +9,6 @@ namespace UnityEngine
 	{
 		public const float PI = (float)Math.PI, Deg2Rad = PI / 180f, Rad2Deg = 180f / PI;
 		public static float Abs(float f) { return Math.Abs(f); }
-		public static int Abs(int i) { return Math.Abs(i); }
 		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
@@ -40,8 +39,6 @@ namespace UnityEngine
 		public float x, y;
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
 		public static Vector2 zero => new Vector2(0, 0);
-		public static Vector2 one => new Vector2(1, 1);
-		public static Vector2 up => new Vector2(0, 1);
 		public float sqrMagnitude => x * x + y * y;
 		public float magnitude => Mathf.Sqrt(sqrMagnitude);
 		public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
@@ -50,9 +47,7 @@ namespace UnityEngine
 		public static Vector2 ClampMagnitude(Vector2 v, float max) { return v.sqrMagnitude > max * max ? v.normalized * max : v; }
 		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
 		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-		public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
 		public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-		public static Vector2 operator *(float d, Vector2 a) { return new Vector2(a.x * d, a.y * d); }
 		public static Vector2 operator *(Vector2 a, Vector2 b) { return new Vector2(a.x * b.x, a.y * b.y); }
 		public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
 		public static bool operator ==(Vector2 a, Vector2 b) { return (a - b).sqrMagnitude < 9.99999944E-11f; }
@@ -210,8 +205,9 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static System.Random rng = new System.Random(0);
-		internal static void Reset() { rng = new System.Random(0); }
+		static System.Random rng = new System.Random((int)DateTime.Now.Ticks);
+		/// <summary>A new seed from the clock, as the engine draws one at each start.</summary>
+		internal static void Reset() { rng = new System.Random((int)DateTime.Now.Ticks); }
 		public static void InitState(int seed) { rng = new System.Random(seed); }
 		/// <summary>int: min inclusive, max exclusive (min if max &lt;= min); float: both inclusive.</summary>
 		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
@@ -228,33 +224,18 @@ namespace UnityEngine
 		public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
 	}
 
-	/// <summary>Keys evaluated with cubic Hermite segments (tangents as given), clamped outside the keys.</summary>
+	/// <summary>The keys as given, sorted by time.</summary>
 	[Serializable]
 	public class AnimationCurve
 	{
 		public Keyframe[] keys;
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; Array.Sort(this.keys, (a, b) => a.time.CompareTo(b.time)); }
-		public float Evaluate(float t)
-		{
-			if (keys.Length == 0) return 0f;
-			if (t <= keys[0].time) return keys[0].value;
-			if (t >= keys[keys.Length - 1].time) return keys[keys.Length - 1].value;
-			int i = 1;
-			while (keys[i].time < t) i++;
-			Keyframe a = keys[i - 1], b = keys[i];
-			float dt = b.time - a.time, s = (t - a.time) / dt, s2 = s * s, s3 = s2 * s;
-			if (float.IsInfinity(a.outTangent) || float.IsInfinity(b.inTangent)) return a.value;
-			return (2 * s3 - 3 * s2 + 1) * a.value + (s3 - 2 * s2 + s) * dt * a.outTangent + (-2 * s3 + 3 * s2) * b.value + (s3 - s2) * dt * b.inTangent;
-		}
 	}
 
 	[Serializable]
 	public struct LayerMask
 	{
 		static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
-		public int value;
-		public static implicit operator int(LayerMask m) { return m.value; }
-		public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
 		public static int NameToLayer(string name) { return Array.IndexOf(names, name); }
 	}
 }

@@ -136,8 +136,6 @@ namespace UnityEngine
 		}
 		public bool isDone => req.isDone;
 		public override bool keepWaiting => !isDone;
-		public string error => req.error;
 		public byte[] bytes => isDone ? req.downloadHandler.data ?? new byte[0] : new byte[0];
-		public string text => isDone ? req.downloadHandler.text ?? "" : "";
 	}
 }

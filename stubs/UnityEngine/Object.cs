@@ -26,8 +26,6 @@ namespace UnityEngine
 		public static implicit operator bool(Object o) { return Alive(o); }
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Clones.Clone(original, null); }
-		/// <summary>The clone keeps the original's local position, rotation and scale under parent.</summary>
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Clones.Clone(original, parent); }
 		public static Object Instantiate(Object original) { return Clones.Clone(original, null); }
 
 		/// <summary>Takes effect at the end of the frame (or t scaled seconds later).</summary>
@@ -50,7 +48,6 @@ namespace UnityEngine
 		internal bool active = true, inScene, keep;
 		string tagName = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name, params Type[] components) : this(name, !Engine.loadingAsset)
 		{
 			foreach (var t in components) AddComponent(t);
@@ -142,12 +139,10 @@ namespace UnityEngine
 		internal virtual void OnAttach() { }
 
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
 		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.SendMessage(methodName, value, options); }
 	}
 
 	public class Behaviour : Component
@@ -176,7 +171,6 @@ namespace UnityEngine
 	public class YieldInstruction { }
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
 	public sealed class WaitForFixedUpdate : YieldInstruction { }
-	public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
 	public abstract class CustomYieldInstruction : IEnumerator
 	{
 		public abstract bool keepWaiting { get; }
@@ -192,7 +186,6 @@ namespace UnityEngine
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal object wait;
 		internal int frame;
-		internal float until;
 		internal bool done;
 	}
 

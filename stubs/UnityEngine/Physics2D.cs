@@ -11,7 +11,7 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
-    public enum ForceMode2D { Force = 0, Impulse = 1 }
+    public enum ForceMode2D { Force = 0 }
 
     public class Rigidbody2D : Component
     {
@@ -19,16 +19,14 @@ namespace UnityEngine
         public bool isKinematic;
         public float mass = 1f;
         Vector2 m_Velocity;
-        internal float forceX, forceY; // Force-mode pushes gathered until the next step
+        internal float forceX, forceY; // pushes gathered until the next step
 
         public Vector2 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
 
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
         {
             if (isKinematic) return;
-            if (mode == ForceMode2D.Force) { forceX += force.x; forceY += force.y; return; }
-            float m = mass > 0f ? mass : 1f;
-            m_Velocity = new Vector2(m_Velocity.x + force.x / m, m_Velocity.y + force.y / m);
+            forceX += force.x; forceY += force.y;
         }
     }
 
@@ -106,20 +104,14 @@ namespace UnityEngine
         internal ContactPoint2D[] m_Contacts;
 
         /// <summary>The collider hit (the other side).</summary>
-        public Collider2D collider { get { return m_Collider; } }
         public GameObject gameObject { get { return m_Collider != null ? m_Collider.gameObject : null; } }
-        public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
         public ContactPoint2D[] contacts { get { return m_Contacts; } }
     }
 
     public struct RaycastHit2D
     {
         internal Collider2D m_Collider;
-        internal Vector2 m_Point;
         public Collider2D collider { get { return m_Collider; } }
-        public Vector2 point { get { return m_Point; } }
-        public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
-        public static implicit operator bool(RaycastHit2D hit) { return hit.m_Collider != null; }
     }
 
     public static class Physics2D
@@ -273,7 +265,6 @@ namespace UnityEngine
                 if (t < 0f || t > distance || t >= best) continue;
                 best = t;
                 hit.m_Collider = c;
-                hit.m_Point = new Vector2(origin.x + dx * t, origin.y + dy * t);
             }
             return hit;
         }

@@ -133,12 +133,6 @@ namespace UnityEngine
 				}
 				return c;
 			}
-			if (t == typeof(AnimationCurve) && arr)
-			{
-				var keys = new List<Keyframe>();
-				foreach (var k in v.EnumerateArray()) keys.Add(new Keyframe(F(k, 0, 0), F(k, 1, 0), F(k, 2, 0), F(k, 3, 0)));
-				return new AnimationCurve(keys.ToArray());
-			}
 			if (typeof(Object).IsAssignableFrom(t) && v.ValueKind == JsonValueKind.String) return Reference(v.GetString(), t, root);
 			if (t == typeof(AnimationClip) && v.ValueKind == JsonValueKind.Object) return Clip(v);
 			if (t.IsArray && arr)

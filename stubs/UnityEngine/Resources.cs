@@ -107,7 +107,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum AudioType { UNKNOWN = 0, WAV = 20 }
+	public enum AudioType { WAV = 20 }
 
 	public sealed class AudioClip : Object
 	{
@@ -142,7 +142,7 @@ namespace UnityEngine
 		public string text => Encoding.UTF8.GetString(data);
 	}
 
-	public enum WrapMode { Default = 0, Once = 1, Loop = 2 }
+	public enum WrapMode { Default = 0, Loop = 2 }
 
 	internal sealed class AnimationEvent
 	{

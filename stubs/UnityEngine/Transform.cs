@@ -29,7 +29,6 @@ namespace UnityEngine
 			get { return parentT == null ? lrot : parentT.rotation * lrot; }
 			set { lrot = (parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value).normalized; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale => parentT == null ? lscale : Vector3.Scale(parentT.lossyScale, lscale);
 		public Vector3 up { get { return rotation * Vector3.up; } set { rotation = Quaternion.FromToRotation(Vector3.up, value); } }
 		public Vector3 forward => rotation * Vector3.forward;
@@ -51,7 +50,6 @@ namespace UnityEngine
 
 		// ---- hierarchy ----
 		public Transform parent { get { return parentT; } set { SetParent(value, true); } }
-		public Transform root { get { var t = this; while (t.parentT != null) t = t.parentT; return t; } }
 		public int childCount => children.Count;
 		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.UI, UnityEngine.EventSystems and UnityEngine.Events: UI components as
 // state (nothing is drawn), UnityEvent, layout groups that place their children, and an
-// EventSystem that turns the Input mouse into pointer events (down/up/click/drag) on the topmost
+// EventSystem that turns the Input mouse into pointer events (click/drag) on the topmost
 // raycast-target Graphic under it.
 using System;
 using System.Collections.Generic;
@@ -9,14 +9,10 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-
 	[Serializable]
 	public class RectOffset
 	{
 		public int left, right, top, bottom;
-		public RectOffset() { }
-		public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
 		public int horizontal => left + right;
 		public int vertical => top + bottom;
 	}
@@ -46,8 +42,6 @@ namespace UnityEngine.Events
 namespace UnityEngine.EventSystems
 {
 	public interface IEventSystemHandler { }
-	public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-	public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
 	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
 	public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
 	public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
@@ -72,15 +66,15 @@ namespace UnityEngine.EventSystems
 	public class StandaloneInputModule : BaseInputModule { }
 	public abstract class BaseRaycaster : UIBehaviour { }
 
-	/// <summary>Each frame: a press on the topmost raycast target sends OnPointerDown, a move of 10
-	/// pixels or more begins a drag (OnBeginDrag/OnDrag/OnEndDrag), a release sends OnPointerUp and,
-	/// without a drag and over the pressed handler, OnPointerClick.</summary>
+	/// <summary>Each frame: a press on the topmost raycast target, then a move of 10 pixels or more
+	/// begins a drag (OnBeginDrag/OnDrag/OnEndDrag); a release without a drag and over the pressed
+	/// handler sends OnPointerClick.</summary>
 	public class EventSystem : UIBehaviour
 	{
 		const float pixelDragThreshold = 10;
 
 		PointerEventData ev;
-		GameObject downGo, clickGo, dragGo;
+		GameObject clickGo, dragGo;
 		Vector2 last;
 
 		void Update()
@@ -90,7 +84,6 @@ namespace UnityEngine.EventSystems
 			{
 				GameObject hit = Pick(p, out Camera cam);
 				ev = new PointerEventData(this) { position = p, pressPosition = p, pressEventCamera = cam };
-				downGo = Exec<IPointerDownHandler>(hit, h => h.OnPointerDown(ev));
 				clickGo = Handler<IPointerClickHandler>(hit);
 				dragGo = Handler<IDragHandler>(hit) ?? Handler<IBeginDragHandler>(hit) ?? Handler<IEndDragHandler>(hit);
 				last = p;
@@ -108,7 +101,6 @@ namespace UnityEngine.EventSystems
 			if (ev != null && Input.GetMouseButtonUp(0))
 			{
 				ev.position = p; ev.delta = p - last;
-				Exec<IPointerUpHandler>(downGo, h => h.OnPointerUp(ev));
 				if (!ev.dragging && clickGo != null && Handler<IPointerClickHandler>(Pick(p, out _)) == clickGo)
 				{
 					Exec<IPointerClickHandler>(clickGo, h => h.OnPointerClick(ev));
@@ -221,15 +213,14 @@ namespace UnityEngine.UI
 	public class Mask : UIBehaviour { }
 
 	/// <summary>Drags move the content; the normalized positions map the content's edge within the
-	/// viewport (0 = left/bottom, 1 = right/top). No inertia; the content is kept in bounds.</summary>
+	/// viewport (0 = left/bottom, 1 = right/top). No inertia; the end of a drag brings the content
+	/// back in bounds.</summary>
 	public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
 	{
-		public enum MovementType { Unrestricted, Elastic, Clamped }
 		public RectTransform content { get; set; }
 		public RectTransform viewport { get; set; }
 		public bool horizontal { get; set; } = true;
 		public bool vertical { get; set; } = true;
-		public MovementType movementType { get; set; } = MovementType.Elastic;
 		RectTransform View => viewport != null ? viewport : (RectTransform)transform;
 
 		// Content min edge and hidden length along an axis, in the viewport's local space.
@@ -271,10 +262,8 @@ namespace UnityEngine.UI
 			if (!horizontal) d.x = 0;
 			if (!vertical) d.y = 0;
 			content.localPosition += (Vector3)d;
-			if (movementType == MovementType.Clamped) Clamp();
 		}
-		public virtual void OnEndDrag(PointerEventData eventData) { if (movementType != MovementType.Unrestricted) Clamp(); }
-		void Clamp()
+		public virtual void OnEndDrag(PointerEventData eventData)
 		{
 			if (horizontal) SetNormalized(0, Mathf.Clamp01(GetNormalized(0)));
 			if (vertical) SetNormalized(1, Mathf.Clamp01(GetNormalized(1)));
@@ -283,7 +272,7 @@ namespace UnityEngine.UI
 
 	public class CanvasScaler : UIBehaviour
 	{
-		public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
+		public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize }
 		public ScaleMode uiScaleMode { get; set; }
 		public Vector2 referenceResolution { get; set; } = new Vector2(800, 600);
 		public float matchWidthOrHeight { get; set; }
@@ -299,24 +288,23 @@ namespace UnityEngine.UI
 
 	public class GraphicRaycaster : BaseRaycaster
 	{
-		public enum BlockingObjects { None, TwoD, ThreeD, All }
+		public enum BlockingObjects { None }
 		public bool ignoreReversedGraphics { get; set; } = true;
 		public BlockingObjects blockingObjects { get; set; }
 	}
 
 	public class ContentSizeFitter : UIBehaviour
 	{
-		public enum FitMode { Unconstrained, MinSize, PreferredSize }
+		public enum FitMode { Unconstrained, PreferredSize }
 		public FitMode horizontalFit { get; set; }
-		public FitMode verticalFit { get; set; }
 	}
 
-	/// <summary>Places the active children (by their own sizes) once a frame after Update; a
-	/// ContentSizeFitter with PreferredSize on the same object is sized to fit them first.</summary>
+	/// <summary>Places the active children (by their own sizes) from the top-left, once a frame after
+	/// Update; a ContentSizeFitter with a PreferredSize horizontal fit on the same object is first
+	/// sized to the width they need.</summary>
 	public abstract class LayoutGroup : UIBehaviour, ITick
 	{
 		public RectOffset padding { get; set; } = new RectOffset();
-		public TextAnchor childAlignment { get; set; }
 		void ITick.Activated() { }
 		void ITick.Tick() { Layout(); }
 
@@ -327,23 +315,16 @@ namespace UnityEngine.UI
 				if (t.gameObject.activeSelf) l.Add((RectTransform)t);
 			return l;
 		}
-		protected float AlignX => (int)childAlignment % 3 / 2f;
-		protected float AlignY => 1f - (int)childAlignment / 3 / 2f;
-		/// <summary>Total size the children need (padding included).</summary>
-		protected abstract Vector2 Needed(List<RectTransform> kids);
+		/// <summary>Width the children need (padding included).</summary>
+		protected abstract float Needed(List<RectTransform> kids);
 		protected abstract void Place(List<RectTransform> kids, Rect inner);
 
-		public void Layout()
+		void Layout()
 		{
 			var kids = Children();
 			var rt = (RectTransform)transform;
-			if (GetComponent<ContentSizeFitter>() is ContentSizeFitter f && f.enabled)
-			{
-				Vector2 need = Needed(kids), s = rt.sizeDelta;
-				if (f.horizontalFit == ContentSizeFitter.FitMode.PreferredSize) s.x = need.x;
-				if (f.verticalFit == ContentSizeFitter.FitMode.PreferredSize) s.y = need.y;
-				rt.sizeDelta = s;
-			}
+			if (GetComponent<ContentSizeFitter>() is ContentSizeFitter f && f.enabled && f.horizontalFit == ContentSizeFitter.FitMode.PreferredSize)
+				rt.sizeDelta = new Vector2(Needed(kids), rt.sizeDelta.y);
 			Rect r = rt.rect;
 			Place(kids, new Rect(r.xMin + padding.left, r.yMin + padding.bottom, r.width - padding.horizontal, r.height - padding.vertical));
 		}
@@ -356,64 +337,46 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
+	/// <summary>The children left to right, spacing apart, each at the top.</summary>
+	public class HorizontalLayoutGroup : LayoutGroup
 	{
 		public float spacing { get; set; }
-		public bool childForceExpandWidth { get; set; }
-		public bool childForceExpandHeight { get; set; }
-		protected abstract int Axis { get; }
-
-		protected override Vector2 Needed(List<RectTransform> kids)
+		protected override float Needed(List<RectTransform> kids)
 		{
-			int a = Axis;
-			float main = 0, cross = 0;
-			foreach (var k in kids) { Vector2 s = k.rect.size; main += s[a]; cross = Mathf.Max(cross, s[1 - a]); }
-			main += spacing * Mathf.Max(0, kids.Count - 1);
-			var pad = new Vector2(padding.horizontal, padding.vertical);
-			return a == 0 ? new Vector2(main, cross) + pad : new Vector2(cross, main) + pad;
+			float w = spacing * Mathf.Max(0, kids.Count - 1) + padding.horizontal;
+			foreach (var k in kids) w += k.rect.width;
+			return w;
 		}
 		protected override void Place(List<RectTransform> kids, Rect inner)
 		{
-			int a = Axis;
-			bool expand = a == 0 ? childForceExpandWidth : childForceExpandHeight;
-			float avail = inner.size[a], used = Needed(kids)[a] - (a == 0 ? padding.horizontal : padding.vertical);
-			float extra = expand && kids.Count > 0 ? Mathf.Max(0, avail - used) / kids.Count : 0;
-			float align = a == 0 ? AlignX : 1f - AlignY;
-			float pos = expand ? 0 : (avail - used) * align;
+			float x = inner.xMin;
 			foreach (var k in kids)
 			{
 				Vector2 s = k.rect.size;
-				float slot = s[a] + extra, crossSpace = inner.size[1 - a] - s[1 - a];
-				float m = pos + (slot - s[a]) * align, c = crossSpace * (a == 0 ? AlignY : AlignX);
-				if (a == 0) Put(k, inner.xMin + m, inner.yMin + c);
-				else Put(k, inner.xMin + c, inner.yMax - m - s.y);
-				pos += slot + spacing;
+				Put(k, x, inner.yMax - s.y);
+				x += s.x + spacing;
 			}
 		}
 	}
-	public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { protected override int Axis => 0; }
 
 	public class GridLayoutGroup : LayoutGroup
 	{
 		public Vector2 cellSize { get; set; } = new Vector2(100, 100);
 		public Vector2 spacing { get; set; }
 		// As many columns as fit the width (at least one), rows from the top.
-		int Columns(int n, float width) { return Math.Max(1, (int)((width + spacing.x + 0.001f) / (cellSize.x + spacing.x))); }
-		protected override Vector2 Needed(List<RectTransform> kids)
+		int Columns(float width) { return Math.Max(1, (int)((width + spacing.x + 0.001f) / (cellSize.x + spacing.x))); }
+		protected override float Needed(List<RectTransform> kids)
 		{
-			int cols = Columns(kids.Count, ((RectTransform)transform).rect.width - padding.horizontal), rows = (kids.Count + cols - 1) / cols;
-			cols = Math.Min(cols, Math.Max(1, kids.Count));
-			return new Vector2(cols * cellSize.x + (cols - 1) * spacing.x + padding.horizontal, rows * cellSize.y + Math.Max(0, rows - 1) * spacing.y + padding.vertical);
+			int cols = Math.Min(Columns(((RectTransform)transform).rect.width - padding.horizontal), Math.Max(1, kids.Count));
+			return cols * cellSize.x + (cols - 1) * spacing.x + padding.horizontal;
 		}
 		protected override void Place(List<RectTransform> kids, Rect inner)
 		{
-			int cols = Columns(kids.Count, inner.width);
-			Vector2 need = Needed(kids) - new Vector2(padding.horizontal, padding.vertical);
-			float x0 = inner.xMin + (inner.width - need.x) * AlignX, y0 = inner.yMax - (inner.height - need.y) * (1f - AlignY);
+			int cols = Columns(inner.width);
 			for (int i = 0; i < kids.Count; i++)
 			{
 				kids[i].sizeDelta = cellSize;
-				Put(kids[i], x0 + (i % cols) * (cellSize.x + spacing.x), y0 - (i / cols) * (cellSize.y + spacing.y) - cellSize.y);
+				Put(kids[i], inner.xMin + (i % cols) * (cellSize.x + spacing.x), inner.yMax - (i / cols) * (cellSize.y + spacing.y) - cellSize.y);
 			}
 		}
 	}

@@ -17,7 +17,6 @@ namespace ProtoBuf.Meta
 		/// <summary>When a type's serialization callbacks run.</summary>
 		internal enum CallbackType
 		{
-			BeforeSerialize, AfterSerialize, BeforeDeserialize, AfterDeserialize
 		}
 	}
 }

@@ -92,8 +92,8 @@ namespace UnityEngine
 			ticking.RemoveAll(c => c.destroyed);
 		}
 
-		/// <summary>Destroys every object (DontDestroyOnLoad ones too) without messages, and resets
-		/// time, input, scenes and the asset cache, and reseeds Random from the clock; then raises OnReset.</summary>
+		/// <summary>Destroys every object (DontDestroyOnLoad ones too) without messages, resets time,
+		/// input, scenes and the asset cache, and reseeds Random from the clock; then raises OnReset.</summary>
 		public static void Reset()
 		{
 			foreach (var g in objects) MarkDestroyed(g);

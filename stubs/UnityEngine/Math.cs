@@ -205,7 +205,8 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static System.Random rng = new System.Random((int)DateTime.Now.Ticks);
+		static System.Random rng;
+		static Random() { Reset(); }
 		/// <summary>A new seed from the clock, as the engine draws one at each start.</summary>
 		internal static void Reset() { rng = new System.Random((int)DateTime.Now.Ticks); }
 		public static void InitState(int seed) { rng = new System.Random(seed); }

@@ -103,7 +103,7 @@ namespace UnityEngine
         internal Collider2D m_Collider;
         internal ContactPoint2D[] m_Contacts;
 
-        /// <summary>The collider hit (the other side).</summary>
+        /// <summary>The object hit (the other side).</summary>
         public GameObject gameObject { get { return m_Collider != null ? m_Collider.gameObject : null; } }
         public ContactPoint2D[] contacts { get { return m_Contacts; } }
     }

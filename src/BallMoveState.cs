@@ -19,6 +19,8 @@ public class BallMoveState : BaseState
     {
         ball.rigid.gravityScale = 0;
         ball.rigid.isKinematic = true;
+        // A kinematic body still moves by its velocity, so speed left from falling is dropped.
+        ball.rigid.velocity = Vector2.zero;
         // The horizontal direction is stored so Exit can launch the ball the same way it was
         // moving.
         speedSign = Mathf.Sign(target.x - ball.transform.position.x);
@@ -42,7 +44,7 @@ public class BallMoveState : BaseState
         }
         if (ball.transform.position.DistanceXY(target) > 0.01f)
         {
-            ball.transform.position += (target - ball.transform.position).normalized * Time.deltaTime * 1f;
+            ball.transform.position = Vector3.MoveTowards(ball.transform.position, target, Time.deltaTime * 1f);
         }
         else
         {

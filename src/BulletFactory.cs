@@ -115,5 +115,6 @@ public class BulletFactory
         {
             PoolManager.Pools.Destroy(prefabName);
         }
+        GameObject.Destroy(bulletPrefab);
     }
 }

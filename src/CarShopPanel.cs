@@ -70,22 +70,22 @@ public class CarShopPanel : UIObject
     {
         IdleAllCar();
         showId = carBarCom.GetCurrentCarId;
-        // showId is used both as a list index and as the argument to GetCarGold. This relies on
-        // the bar position, the carComList order and the carIds order all lining up one to one.
+        // showId is a list index: the bar position, the carComList order and the carIds order line
+        // up one to one, and carIds[showId] is the car's id.
         currentCar = carComList[showId];
         currentCar.Show(m_panel.carMiddlePos);
         PlayerInfo p = Mgr.saveMgr.Load<PlayerInfo>();
-        int gold=DataExtensions.GetCarGold(showId);
+        int gold=DataExtensions.GetCarGold(carIds[showId]);
         m_panel.CarGoldLbTxt.text = gold.ToString();
         // A car that is owned and already selected shows "Use" with the button disabled. An owned
         // car that is not selected can still be tapped to switch to it.
-        if (showId == currentId && p.unlockCars.Contains(showId))
+        if (showId == currentId && p.unlockCars.Contains(carIds[showId]))
         {
             m_panel.CarGoldLbTxt.text = Mgr.localizationMgr.GetStr("Use");
             m_panel.CoinImg.gameObject.SetActive(false);
             m_panel.BuyBtn.interactable = false;
         }
-        else if (showId != currentId && p.unlockCars.Contains(showId))
+        else if (showId != currentId && p.unlockCars.Contains(carIds[showId]))
         {
             m_panel.CarGoldLbTxt.text = Mgr.localizationMgr.GetStr("Use");
             m_panel.CoinImg.gameObject.SetActive(false);
@@ -166,7 +166,7 @@ public class CarShopPanel : UIObject
     }
 
     /// <summary>
-    /// The id passed here is a loop index into the factory, not a value from carIds.
+    /// The id passed here is a loop index into carIds, which gives the factory's car id.
     /// </summary>
     private GameObject ShowCar(int id)
     {
@@ -176,7 +176,7 @@ public class CarShopPanel : UIObject
             currentCar = null;
         }
 
-        GameObject car = carFactory.GetCarById(id);
+        GameObject car = carFactory.GetCarById(carIds[id]);
         GameObject root = GameObject.Instantiate(m_panel.CarRoot.gameObject);
         root.transform.SetParent(m_panel.CarRoot.parent);
         root.Reset();
@@ -248,9 +248,8 @@ public class CarShopPanel : UIObject
             m_panel.BuyBtn.interactable = false;
         }
         PlayerInfo p = Mgr.saveMgr.Load<PlayerInfo>();
-        // lastCarId is saved as the list index, while InitDefaultCar matches lastCarId against the
-        // values in carIds.
-        p.lastCarId = currentId;
+        // lastCarId is saved as the car id, which InitDefaultCar matches against carIds.
+        p.lastCarId = carIds[currentId];
         Mgr.saveMgr.Save(p);
     }
 

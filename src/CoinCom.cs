@@ -73,7 +73,7 @@ public class CoinCom : MonoBehaviour
     {
         for (int i = 0; i < tweens.Length; i++)
         {
-            tweens[i].DOPause();
+            tweens[i].DORewind();
         }
         var color = img.color;
         color.a = 1;
@@ -137,7 +137,7 @@ public class CoinCom : MonoBehaviour
         reciveGoldCb = null;
         CoinFactory.UnSpawn(transform, false);
 
-        // Fades are paused and alpha goes back to 1, so a respawned coin is visible.
+        // Fades are rewound and alpha goes back to 1, so a respawned coin is visible and fades again.
         ResetCoinAnim();
         if (SupportBehavior.inst != null)
         {

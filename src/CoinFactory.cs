@@ -125,9 +125,7 @@ public class CoinFactory
                     seed += 1;
                     UnityEngine.Random.InitState(seed);
                     Vector2 v = UnityEngine.Random.insideUnitCircle * 3;//在2维界面范围内获取一个随机点
-                    // The first-pool path pushes with 30 while the reused-pool path below pushes
-                    // with 300, so the first batch pops much less.
-                    coinCom.rig.AddForce(new Vector2(0, 30));
+                    coinCom.rig.AddForce(new Vector2(0, 300));
                     coinCom.gold = gold;
 
                     coinCom.reciveGoldCb = reciveGoldCb; 
@@ -261,5 +259,6 @@ public class CoinFactory
         {
             PoolManager.Pools.Destroy(coinPrefabName);
         }
+        GameObject.Destroy(coinPrefab);
     }
 }

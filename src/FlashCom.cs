@@ -106,7 +106,7 @@ public class FlashCom : MonoBehaviour
         for (int i = start; i < end; i++)
         {
             Vector2 offset = Random.insideUnitCircle;
-            positions[i] = startPos + multi * segPos + new Vector3(offset.x, offset.y, startPos.z) * width;
+            positions[i] = startPos + multi * segPos + new Vector3(offset.x, offset.y, 0) * width;
             multi++;
         }
     }

@@ -37,6 +37,11 @@ public class GameInput : MonoBehaviour
         EvtDispatcher.AddListener(Events.OnCanMove, MoveCar);
     }
 
+    void OnDestroy()
+    {
+        EvtDispatcher.RemoveListener(Events.OnCanMove, MoveCar);
+    }
+
     /// <summary>
     /// Lets another system re-enable car control through Events.OnCanMove.
     /// </summary>
@@ -80,19 +85,19 @@ public class GameInput : MonoBehaviour
         if (Input.GetMouseButtonUp(0))
         {
             canMoveCar = true;
+            // The swipe state is cleared on every release, over a button too.
+            isTouchedScreen = false;
+            last5Spds.Clear();
+            lastVec = Vector2.zero;
             RaycastHit2D wsPos = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
             if (wsPos.collider != null)
             {
-                // Releasing over one of these buttons returns early, before the swipe state is
-                // cleared.
+                // Releasing over one of these buttons returns early.
                 if (wsPos.collider.tag == "SkillBtn" || wsPos.collider.tag == "StopBtn" || wsPos.collider.tag == "ContinueBtn")
                 {
                     return;
                 }
             }
-            isTouchedScreen = false;
-            last5Spds.Clear();
-            lastVec = Vector2.zero;
         }
         else if (Input.GetMouseButtonDown(0))
         {

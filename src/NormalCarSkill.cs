@@ -47,7 +47,8 @@ public class NormalCarSkill : CarSkill
         if (Time.time - startTime >= 0.05f)
         {
 
-            // The turn reverses at MAX_ANGLE on the way up and at 0 on the way down.
+            // The turn reverses at MAX_ANGLE on the way up and at 0 on the way down (an angle just
+            // under 360 counts as below 0).
             if (Mathf.Sign(anglePreframe) > 0)
             {
                 if (lWeaponGo.transform.localRotation.eulerAngles.z >= MAX_ANGLE)
@@ -58,7 +59,7 @@ public class NormalCarSkill : CarSkill
 
             if (Mathf.Sign(anglePreframe) < 0)
             {
-                if (lWeaponGo.transform.localRotation.eulerAngles.z <= 0)
+                if (Mathf.DeltaAngle(0, lWeaponGo.transform.localRotation.eulerAngles.z) <= 0)
                 {
                     anglePreframe = ANGLE_SPEED;
                 }

@@ -325,16 +325,18 @@ public class NormalChapterRunState : BaseState
 
     private BallCom CreateSplitBall(Ball data, int splitTime, Vector2 spd, Vector3 pos)
     {
-        // Floored at 1 so a child never starts at the death threshold that SetHp checks.
-        data.data.CountHP = Mathf.Max(data.data.CountHP / 2f, 1);
-        GameObject gObj = ballFactory.GetBallByData(data.data, OnSplit);
+        // Each child gets its own copy of the data at half the parent's HP, floored at 1 so it never
+        // starts at the death threshold that SetHp checks.
+        BallData childData = data.data.Clone();
+        childData.CountHP = Mathf.Max(data.data.CountHP / 2f, 1);
+        GameObject gObj = ballFactory.GetBallByData(childData, OnSplit);
         gObj.transform.SetParent(chapter.root.root);
         gObj.Reset();
         gObj.transform.localPosition = pos;
         BallCom com = gObj.GetComponent<BallCom>();
         // Split time must be set before SetHp, which reads it to choose between split and death.
         com.data.SetSplitTime(splitTime);
-        com.SetHp(data.data.CountHP);
+        com.SetHp(childData.CountHP);
         com.rigid.velocity = spd;
         com.Run();
         com.onDestroyCb = chapter.UnRegistBall;

@@ -106,8 +106,9 @@ public class OfflineRewardPanel : UIObject
     }
 
     public void OnClickCollect(){
-        // Disable the other button so only one reward path can run.
+        // Disable both buttons so only one reward path can run, once.
         m_panel.WatchVideoBtn.interactable = false;
+        m_panel.CollectBtn.interactable = false;
         ReciveCoin(m_panel.CollectBtn.transform, GetGold(gold));
     }
 
@@ -123,6 +124,8 @@ public class OfflineRewardPanel : UIObject
                 });
 			}else{
 				Debug.Log("Watch Video Fail!");
+				// The plain reward stays on offer.
+				m_panel.CollectBtn.interactable = true;
 			}
 		});
     }

@@ -173,14 +173,18 @@ public class RecordStateList
                     go.transform.localRotation = Quaternion.Lerp(f1.rot, f2.rot, r);
                     go.transform.localScale = f1.scale + (f2.scale - f1.scale) * r;
                     string evtStr = string.Empty;
-                    // Events are looked up by the earlier key of the bracketing pair, so an event
-                    // on a frame that t lands on exactly never fires.
-                    if (Recorder.allEvents.TryGetValue(t1, out evtStr))
+                    // Events are looked up by every key up to the earlier key of the bracketing
+                    // pair, so an event on a key that a replay step jumps over, or lands on
+                    // exactly, still fires once.
+                    for (int j = 0; j <= i; j++)
                     {
-                        if (!string.IsNullOrEmpty(evtStr) && !Recorder.playedEvents.Contains(t1))
+                        if (Recorder.allEvents.TryGetValue(frameKeys[j], out evtStr))
                         {
-                            EvtDispatcher.Trigger(Events.RecordEvent, evtStr);
-                            Recorder.playedEvents.Add(t1);
+                            if (!string.IsNullOrEmpty(evtStr) && !Recorder.playedEvents.Contains(frameKeys[j]))
+                            {
+                                EvtDispatcher.Trigger(Events.RecordEvent, evtStr);
+                                Recorder.playedEvents.Add(frameKeys[j]);
+                            }
                         }
                     }
                     return;

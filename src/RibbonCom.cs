@@ -60,9 +60,9 @@ public class RibbonCom : BaseCom {
     {
         if (!focus && gameObject.activeSelf)
         {
-            outTime = Time.time;
+            outTime = Time.realtimeSinceStartup;
         }
-        else if(focus && Time.time-outTime>=5f)
+        else if(focus && Time.realtimeSinceStartup-outTime>=5f)
         {
             gameObject.SetActive(false);
         }

@@ -60,6 +60,11 @@ public class SupportBehavior : MonoBehaviour
             // runs.
             for (int i = m_cbs.Count - 1; i > -1; i--)
             {
+                // A callback may remove several tasks, leaving i beyond the shortened list.
+                if (i >= m_cbs.Count)
+                {
+                    continue;
+                }
                 var sp = m_cbs[i];
                 if (sp.m_unTimeScale)
                 {

@@ -205,17 +205,17 @@ public class TapToStartPanel : UIObject {
         m_panel.BGImg.color = background_col;
         m_panel.ColorBGImg.color = button_col;
 
-        ShowUpgradeBtn(t);
+        ShowUpgradeBtn(t, upComplete);
     }
 
     /// <summary>
     /// Only one tab per session swaps the gold button for the ad button, and only while an ad is
-    /// ready and no ad upgrade has been tried yet.
+    /// ready, no ad upgrade has been tried yet and the tab is below the last level.
     /// </summary>
-    private void ShowUpgradeBtn(eAttribute t)
+    private void ShowUpgradeBtn(eAttribute t, bool upComplete)
     {
         PlayerInfo playerInfo = Mgr.saveMgr.Load<PlayerInfo>();
-        if (!ADManager.inst.IsRewardADReady("REWARDED_AD_UNIT_ID") || !AppStatic.hasAd || !canShowAdButton || (int)t != this.selectNum)
+        if (!ADManager.inst.IsRewardADReady("REWARDED_AD_UNIT_ID") || !AppStatic.hasAd || !canShowAdButton || (int)t != this.selectNum || upComplete)
         {
             m_panel.UpgradeBtn.gameObject.SetActive(true);
             m_panel.AdUpgradeBtn.gameObject.SetActive(false);

@@ -67,5 +67,7 @@ public class TimeCarSkill : CarSkill {
 	public override void Exit() {
 		// Restores normal time on every exit path, including an early stop.
 		TimeUtils.SetTimeScale(1);
+		GameObject.Destroy(lWeaponGo);
+		GameObject.Destroy(rWeaponGo);
 	}
 }

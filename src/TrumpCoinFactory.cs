@@ -45,9 +45,11 @@ public class TrumpCoinFactory
             lGo.transform.localPosition = pos;
             lGo.SetActive(true);
         }
-        // Velocity is set on every spawn because pooled coins are reused.
+        // Velocity is set on every spawn because pooled coins are reused; a reused coin's body
+        // already took the old one when the pool enabled it.
         TrumpCoinCom lCoin = lTrans.gameObject.GetMissingComponent<TrumpCoinCom>();
         lCoin.velocity = velocity;
+        if (lCoin.rig != null) lCoin.rig.velocity = velocity;
         return lTrans;
     }
 
@@ -61,7 +63,7 @@ public class TrumpCoinFactory
     }
 
     /// <summary>
-    /// Destroys the whole pool. The next Create rebuilds it.
+    /// Destroys the whole pool and the template. The next Create rebuilds the pool.
     /// </summary>
     public void Dispose()
     {
@@ -69,5 +71,6 @@ public class TrumpCoinFactory
         {
             PoolManager.Pools.Destroy(COIN_PREFAB_NAME);
         }
+        GameObject.Destroy(coinPrefab);
     }
 }

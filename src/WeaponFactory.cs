@@ -71,6 +71,8 @@ public class WeaponFactory
 
     public void Dispose()
     {
+        foreach (GameObject lGo in prefabs.Values)
+            GameObject.Destroy(lGo);
         prefabs.Clear();
         datas.Clear();
     }

@@ -60,5 +60,6 @@ public class WebManager : IWebManager
                 cb.Invoke(req.downloadHandler.text);
             }
         }
+        req.Dispose();
     }
 }

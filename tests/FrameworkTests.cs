@@ -66,6 +66,11 @@ public class FrameworkTests : Play
 
 		GameObject quit = ui.CreateQuit();
 		Assert.Same(ui.root.transform, quit.transform.parent);
+		// A manager started on a scene that has a UIRoot takes that root's canvas.
+		var again = new UIManager(Mgr.assetMgr, Mgr.cacheMgr, Const.UITYPE);
+		again.Init();
+		Assert.True(again.IsInited());
+		Assert.Same(ui.root, again.root);
 		Wait(0.5f);
 		Assert.True(b.m_go == null && a.m_go == null);
 		NoExceptions();
@@ -191,7 +196,7 @@ public class FrameworkTests : Play
 		Assert.Equal(File.ReadAllBytes(Path.Combine(Application.streamingAssetsPath, "Protos", "DataSources.bytes")), ms.ToArray());
 
 		// Rows: comments and blank lines skipped, columns pulled in order by the argument's type.
-		var t = new DataTable("//a\tb\n\n 7\t2.5\t1,2\t0\tE2\tx,y\tname \n");
+		var t = new DataTable("//a\tb\r\n\r\n 7\t2.5\t1,2\t0\tE2\tx,y\tname \n");
 		DataRow r = Assert.Single(t);
 		Assert.Equal(7, r.Pull(0));
 		Assert.Equal(2.5f, r.Pull(0f));
@@ -211,7 +216,7 @@ public class FrameworkTests : Play
 		bytes.AddRange(BinStream.GetBytes((ushort)65000));
 		bytes.AddRange(BinStream.GetBytes(long.MaxValue));
 		Assert.Equal(-5, BinStream.GetInt32(bytes));
-		Assert.Equal("héllo", BinStream.GetString(bytes, 8).TrimEnd('\0'));
+		Assert.Equal("héllo", BinStream.GetString(bytes, 8));
 		Assert.True(BinStream.GetBool(bytes));
 		Assert.Equal(65000, BinStream.GetUInt16(bytes));
 		Assert.Equal(long.MaxValue, BinStream.GetInt64(bytes));
@@ -341,7 +346,8 @@ public class FrameworkTests : Play
 		{
 			root.transform.localPosition = new Vector3(i, 0, 0);
 			child.transform.localScale = Vector3.one * (1 + i / 10f);
-			if (i == 15) Recorder.AddEvent("half");
+			// Frames come faster than the replay's fixed steps, so a step jumps over some keys.
+			if (i >= 10 && i < 17) Recorder.AddEvent("e" + i);
 			Engine.Step();
 		}
 		Recorder.StopRecord();
@@ -362,7 +368,7 @@ public class FrameworkTests : Play
 		Assert.True(done && mover.enabled);
 		Assert.Equal(new Vector3(30, 0, 0), root.transform.localPosition);
 		Assert.Equal(Vector3.one * 4f, child.transform.localScale);
-		Assert.Equal(new object[] { "half" }, events);
+		Assert.Equal(Enumerable.Range(10, 7).Select(i => (object)("e" + i)), events);
 		NoExceptions();
 	}
 
@@ -407,6 +413,12 @@ public class FrameworkTests : Play
 		ball.FlyTo(p + new Vector3(0.1f, 0, 0), 0.02f);
 		Wait(2 / 60f);
 		Assert.Equal(CFramework.BallCom.BallState.Rolling, ball.m_ballState);
+		// A paused frame keeps it where it is.
+		Time.timeScale = 0;
+		Vector3 paused = ball.transform.position;
+		Engine.Step();
+		Assert.Equal(paused, ball.transform.position);
+		Time.timeScale = 1;
 		Wait(1f);
 		Assert.Equal(CFramework.BallCom.BallState.Stop, ball.m_ballState);
 		Assert.True(ball.transform.position.x > p.x + 0.2f);

@@ -40,6 +40,7 @@ public class OfflineMoneyTests : Play
 		Assert.Equal(Vector3.one, Panel.m_go.transform.localScale);
 		Assert.Equal(0f, Time.timeScale);
 		Click(Offline + "CollectBtn");
+		Assert.False(Enabled(Offline + "CollectBtn"));        // collected once
 		Wait(3);
 		Assert.Equal(100 + Mathf.FloorToInt(minutes * 5.GetOffline()), Save.gold);
 		Assert.Null(Panel);
@@ -54,6 +55,11 @@ public class OfflineMoneyTests : Play
 		Boot(Away(95 * 60 + 10, offlineLvl: 5));
 		int minutes = MinutesAway();
 		RollNumCom roll = UI(Offline + "WatchVideoBtn/Reward").GetComponent<RollNumCom>();
+		// A video that cannot show (another caller took the loaded ad) leaves the plain collect on offer.
+		ADManager.inst.ShowRewardVideoAD("YOUR_REWARDED_AD_UNIT_ID", ok => { });
+		Click(Offline + "WatchVideoBtn");
+		Assert.True(Enabled(Offline + "CollectBtn"));
+		Until(() => ADManager.inst.IsRewardADReady("YOUR_REWARDED_AD_UNIT_ID"), 1);
 		Click(Offline + "WatchVideoBtn");
 		Wait(6);
 		int paid = Save.gold - 100;

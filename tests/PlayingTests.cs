@@ -229,6 +229,7 @@ public class PlayingTests : Play
 				fired.UnionWith(UnityEngine.Object.FindObjectsOfType<BulletCom>().Select(b => b.name));
 			});
 			if (fired.Any(n => n != bullet)) extraGuns.Add(type);
+			int guns = c.GetComponentsInChildren<WeaponCom>(true).Length;
 			Click(Info + "SkillBtn");
 			Assert.Equal(type + "CarSkill", SkillOf(c).GetType().Name);
 			Assert.False(Enabled(Info + "SkillBtn"));
@@ -239,8 +240,33 @@ public class PlayingTests : Play
 			Assert.InRange(c.GetCDLastSec(), 0, 0.05f);
 			Engine.Step();
 			Assert.InRange(UI(Info + "SkillBtn/CD").GetComponent<Image>().fillAmount, 0, 0.05f);
+			Assert.Equal(guns, c.GetComponentsInChildren<WeaponCom>(true).Length);  // the skill's own guns are gone
 		}
 		Assert.Equal(new[] { eCarType.Flash, eCarType.Invisible, eCarType.Trump }, extraGuns);
+		NoExceptions();
+	}
+
+	[Fact]
+	public void AMovedBallReachesItsPointAndASplitGivesEachChildHalfTheHP()
+	{
+		Boot(Returning());
+		Click(Tap + "TapBtn");
+		ChapterCom ch = Chapter;
+		BallCom ball = null;
+		Until(() => (ball = ch.currentBalls.FirstOrDefault(b => b.GetType() == typeof(BallCom) && !b.isDead && !b.rigid.isKinematic
+			&& b.data.GetSplitTime() > 0 && b.rigid.velocity.magnitude > 1)) != null, 10);
+		Vector3 to = ball.transform.position + new Vector3(0.5f, 0.5f, 0);
+		ball.Move(to);
+		Until(() => !ball.rigid.isKinematic, 3);
+		Assert.True(ball.transform.position.DistanceXY(to) <= 0.01f);
+
+		float max = ball.data.GetMaxHP();
+		var before = new HashSet<BallCom>(ch.currentBalls);
+		ball.SetHp(0);
+		List<BallCom> children = ch.currentBalls.Where(b => !before.Contains(b)).ToList();
+		Assert.Equal(2, children.Count);
+		Assert.All(children, b => Assert.Equal(Mathf.Max(max / 2, 1), b.data.GetHp()));
+		Assert.Equal(max, ball.data.GetMaxHP());
 		NoExceptions();
 	}
 
@@ -390,6 +416,12 @@ public class PlayingTests : Play
 		Click(Tap + "TapBtn");
 		ChapterCom ch = Chapter;
 		CarCom c = ch.carCom;
+		// A slide released on the skill button leaves no swipe behind for the next press.
+		Drag(360, 185, 640, 185, 6);
+		for (int f = 0; f < 10; f++) Touch(360, 1000);
+		Assert.IsNotType<NormalCarSkill>(SkillOf(c));
+		Input.SetMouse(new Vector3(360, 1000, 0), false);
+		Engine.Step();
 		SwipeDown(360);
 		Assert.IsType<NormalCarSkill>(SkillOf(c));
 		Until(() => !(SkillOf(c) is CarSkill), 4, () => Touch(Steer(ch)));

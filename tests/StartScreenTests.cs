@@ -1,4 +1,7 @@
+using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
+using CFramework;
 using LunarConsolePlugin;
 using UnityEngine;
 using UnityEngine.UI;
@@ -137,6 +140,14 @@ public class StartScreenTests : Play
 		PlayerInfo.IncreaseGold(int.MaxValue / 2);
 		Engine.Step();
 		Assert.False(Enabled(Info + "UpgradeBtn"));
+		// The session's video tab at the last level offers no free upgrade either.
+		p = Save;
+		p.damageLvl = p.speedLvl = p.rewardLvl = p.offlineLvl = last;
+		Mgr.saveMgr.Save(p);
+		Click(Bar + Tabs[(AdTab() + 1) % 4]);
+		Click(Bar + Tabs[AdTab()]);
+		Assert.False(Shown(Info + "AdUpgradeBtn"));
+		Assert.False(Enabled(Info + "UpgradeBtn"));
 		NoExceptions();
 	}
 
@@ -274,6 +285,47 @@ public class StartScreenTests : Play
 		Click(Shop + "CancelBtn");
 		Assert.Null(Mgr.uiMgr.Get<CarShopPanel>());
 		NoExceptions();
+	}
+
+	[Fact]
+	public void TheShopGoesByCarIdsWhereTheyDifferFromTheirPlaces()
+	{
+		Boot(Returning());
+		string shipped = StaticProtoDataManager.PROTO_PATH, copy = Application.persistentDataPath + "/Protos/DataSources.bytes";
+		DataSources d = Mgr.protoMgr.GetData();
+		d.m_CarData.ForEach(c => c.Id += 10);
+		Directory.CreateDirectory(Path.GetDirectoryName(copy));
+		using (var f = File.Create(copy)) ProtoBuf.Serializer.Serialize(f, d);
+		try
+		{
+			StaticProtoDataManager.PROTO_PATH = copy;
+			PlayerInfo p = Returning(100000);
+			p.lastCarId = 10;
+			p.unlockCars = new List<int> { 10 };
+			Boot(p);
+			string use = Mgr.localizationMgr.GetStr("Use");
+			Click(Top + "BuyCarBtn");
+			Wait(1);
+			Assert.Equal(use, TextOf(Shop + "BuyBtn/CarGoldLb"));
+			Assert.False(Enabled(Shop + "BuyBtn"));
+			Click(Shop + "NextBtn");
+			Wait(1);
+			Assert.Equal(11.GetCarGold().ToString(), TextOf(Shop + "BuyBtn/CarGoldLb"));
+			Click(Shop + "BuyBtn");
+			Assert.Equal(new[] { 10, 11 }, Save.unlockCars);
+			Assert.Equal(11, Save.lastCarId);
+			Click(Shop + "PreBtn");
+			Wait(1);
+			Assert.Equal(use, TextOf(Shop + "BuyBtn/CarGoldLb"));
+			Assert.True(Enabled(Shop + "BuyBtn"));               // owned, not in use
+			Click(Shop + "CancelBtn");
+			Click(Top + "BuyCarBtn");
+			Wait(1);
+			Assert.Equal(1, UI(Shop + "CarBar").GetComponent<CarBarCom>().GetCurrentCarId);
+			Assert.False(Enabled(Shop + "BuyBtn"));
+			NoExceptions();
+		}
+		finally { StaticProtoDataManager.PROTO_PATH = shipped; }
 	}
 
 	void Drag(float x1, float x2)

@@ -176,6 +176,21 @@ public class UtilityTests : Play
 	}
 
 	[Fact]
+	public void AnUnscaledCallbackThatTakesOthersWithItLeavesTheRestRunning()
+	{
+		int fired = 0, later = 0;
+		Action a = () => fired++;
+		SupportBehavior.inst.AddCbAfter(0.5f, () => later++, true);
+		SupportBehavior.inst.AddCbAfter(5, a, true);
+		SupportBehavior.inst.AddCbAfter(5, a, true);
+		SupportBehavior.inst.AddCbAfter(0, a, true);
+		Wait(1);
+		Assert.Equal(1, fired);
+		Assert.Equal(1, later);
+		NoExceptions();
+	}
+
+	[Fact]
 	public void WeightedPicksFollowTheWeights()
 	{
 		var w = new Dictionary<object, float> { { "a", 1 }, { "b", 3 }, { "none", 0 }, { "neg", -2 } };
@@ -218,6 +233,8 @@ public class UtilityTests : Play
 		merged.Append(frameworks);
 		Assert.Equal("{<a, 1>, <F1, " + frameworks["F1"] + ">, <F2, " + frameworks["F2"] + ">, <F3, " + frameworks["F3"] + ">, }", merged.ToString());
 		Assert.Throws<ArgumentException>(() => merged.Append(new PBXDictionary { { "a", 2 } }));
+		Assert.True(merged);
+		Assert.False(new PBXDictionary());
 	}
 
 	[Fact]

@@ -41,7 +41,8 @@ namespace CFramework
 
         protected virtual void Update()
         {
-            if (m_ballState != BallState.Stop)
+            // A paused frame (zero delta) moves nothing, and the speed measured over it would be NaN.
+            if (m_ballState != BallState.Stop && Time.deltaTime > 0)
             {
 
 

@@ -70,12 +70,12 @@ public class BinStream
 
     public static string GetString(List<byte> _lst, int _len)
     {
-        // The string takes exactly _len bytes, and Trim removes surrounding whitespace; it does
-        // not remove zero padding.
+        // The string takes exactly _len bytes; the zero padding and surrounding whitespace are
+        // trimmed.
         var tmpBytes = _lst.GetRange(0, _len).ToArray();
         var v = System.Text.Encoding.UTF8.GetString(tmpBytes);
         _lst.RemoveRange(0, _len);
-        return v.Trim();
+        return v.TrimEnd('\0').Trim();
     }
     #endregion
     #region Set
@@ -197,9 +197,9 @@ public class DataTable : List<DataRow>
         var lines = data.Split('\n');
         for (int i = 0; i < lines.Length; ++i)
         {
-            // Lines that start with // and empty lines are skipped. Every other line becomes one
-            // row after trimming.
-            if (lines[i].StartsWith("//") || string.IsNullOrEmpty(lines[i]))
+            // Lines that start with // and blank lines (a lone \r too) are skipped. Every other line
+            // becomes one row after trimming.
+            if (lines[i].StartsWith("//") || string.IsNullOrWhiteSpace(lines[i]))
             {
                 continue;
             }
@@ -226,8 +226,9 @@ namespace CFramework
         
         public bool IsInited()
         {
-            // This is false until the coroutine started in Init has finished deserializing, so
-            // callers must poll it before calling GetData.
+            // This is false until the coroutine started in Init has finished deserializing (and
+            // stays false when the file cannot be read), so callers must poll it before calling
+            // GetData.
             return m_data != null;
         }
 
@@ -275,11 +276,17 @@ namespace CFramework
         private IEnumerator LoadProtoFiles()
         {
             // The file is read through WWW rather than File, because on some platforms
-            // streamingAssets is inside the package and File cannot read it.
-            var www = new WWW(PROTO_PATH);
+            // streamingAssets is inside the package and File cannot read it. WWW needs a URL, so a
+            // plain path gets the file scheme.
+            var www = new WWW(PROTO_PATH.Contains("://") ? PROTO_PATH : "file://" + PROTO_PATH);
             yield return www;
 
-            m_data = Serializer.Deserialize<DataSources>(new MemoryStream(www.bytes));
+            // A failed read leaves the tables unset, so IsInited does not report success.
+            if (string.IsNullOrEmpty(www.error))
+                m_data = Serializer.Deserialize<DataSources>(new MemoryStream(www.bytes));
+            else
+                Debug.LogError("Tables not loaded from " + PROTO_PATH + ": " + www.error);
+            www.Dispose();
         }
 
         public void Dispose()

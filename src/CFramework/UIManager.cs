@@ -33,8 +33,8 @@ namespace CFramework
 
         public void Init()
         {
-            // When a "UIRoot" already exists in the scene it is reused as is, and no camera,
-            // canvas, scaler or event system is created here.
+            // When a "UIRoot" already exists in the scene it is reused as is, with the canvas it
+            // sits in, and no camera, canvas, scaler or event system is created here.
             uiRoot = GameObject.Find("UIRoot");
             //首先先看场景内是否存在uiroot根
             if (uiRoot == null)
@@ -45,12 +45,18 @@ namespace CFramework
                     CreateUGUIRoot();
                 }
             }
+            else
+            {
+                root = uiRoot.GetComponentInParent<Canvas>().gameObject;
+                uiCam = root.GetComponent<Canvas>().worldCamera;
+            }
         }
         /// <summary>
-        /// The canvas must measure 720x1280; once the scaler drives it, width stays 720 and height
-        /// becomes 720 * screenHeight / screenWidth, so a 1080x1920 screen gives 720x1280.
+        /// The canvas must be 720 wide; once the scaler drives it, width stays 720 and height
+        /// becomes 720 * screenHeight / screenWidth, so a 1080x1920 screen gives 720x1280 and a
+        /// 1080x2340 screen 720x1560.
         /// </summary>
-        public bool IsInited() { return assetMgr.IsInited() && uiRoot != null && root.GetComponent<RectTransform>().sizeDelta.x == 720f && root.GetComponent<RectTransform>().sizeDelta.y == 1280f; }
+        public bool IsInited() { return assetMgr.IsInited() && uiRoot != null && root.GetComponent<RectTransform>().sizeDelta.x == 720f; }
         public void Dispose() { }
 
         public Camera GetUICam()

@@ -87,8 +87,7 @@ namespace CFramework
             if (options.Contains(eUIEffect.TweenVecticalOut))
             {
                 hasTween = true;
-                // This moves along x by screen height, not along y.
-                AnimObjPos(go, Vector3.zero, new Vector3(-Screen.height, 0));
+                AnimObjPos(go, Vector3.zero, new Vector3(0, -Screen.height));
                 AnimObjAlpha(go, 1f, 0f);
             }
 

@@ -90,6 +90,14 @@ namespace DG.Tweening
 			if (tween != null && tween.active) tween.playing = false;
 		}
 
+		/// <summary>Back to the start values, paused, so the next DOPlay plays it again.</summary>
+		public void DORewind()
+		{
+			if (tween == null || !tween.active) return;
+			tween.Rewind(false);
+			tween.playing = false;
+		}
+
 		public void DOKill()
 		{
 			if (tween != null) tween.KillNow(false);

@@ -386,6 +386,8 @@ namespace UnityEngine
 		internal const float maximumDeltaTime = 0.3333333f;
 		public static float deltaTime => inFixed ? fixedDeltaTime : dt;
 		public static float unscaledDeltaTime => udt;
+		/// <summary>Real time since the start, paused or not: here the unscaled frame time.</summary>
+		public static float realtimeSinceStartup => unscaledTime;
 
 		internal static void Advance()
 		{

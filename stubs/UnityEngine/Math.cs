@@ -31,6 +31,8 @@ namespace UnityEngine
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 		public static float Repeat(float t, float length) { return Clamp(t - Floor(t / length) * length, 0f, length); }
 		public static float PingPong(float t, float length) { t = Repeat(t, length * 2f); return length - Abs(t - length); }
+		/// <summary>The shortest turn from current to target, in -180..180 degrees.</summary>
+		public static float DeltaAngle(float current, float target) { float d = Repeat(target - current, 360f); return d > 180f ? d - 360f : d; }
 	}
 
 	[Serializable]
@@ -83,6 +85,13 @@ namespace UnityEngine
 			return d < 1e-15f ? 0f : Mathf.Acos(Mathf.Clamp(Dot(a, b) / d, -1f, 1f)) * Mathf.Rad2Deg;
 		}
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
+		/// <summary>A step of at most maxDelta from current toward target, ending on it.</summary>
+		public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDelta)
+		{
+			Vector3 d = target - current;
+			float m = d.magnitude;
+			return m <= maxDelta || m == 0f ? target : current + d / m * maxDelta;
+		}
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
 		public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }

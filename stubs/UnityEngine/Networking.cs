@@ -121,12 +121,14 @@ namespace UnityEngine.Networking
 		}
 		public string error => isDone ? tr.error : null;
 		public long responseCode => isDone ? tr.code : 0;
+		/// <summary>Lets go of the download handler and what it received.</summary>
+		public void Dispose() { downloadHandler = null; }
 	}
 }
 
 namespace UnityEngine
 {
-	public class WWW : CustomYieldInstruction
+	public class WWW : CustomYieldInstruction, IDisposable
 	{
 		readonly UnityWebRequest req;
 		public WWW(string url)
@@ -137,5 +139,7 @@ namespace UnityEngine
 		public bool isDone => req.isDone;
 		public override bool keepWaiting => !isDone;
 		public byte[] bytes => isDone ? req.downloadHandler.data ?? new byte[0] : new byte[0];
+		public string error => req.error;
+		public void Dispose() { req.Dispose(); }
 	}
 }

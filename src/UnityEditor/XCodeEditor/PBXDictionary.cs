@@ -54,7 +54,7 @@ namespace UnityEditor.XCodeEditor
 
     public static implicit operator bool( PBXDictionary x )
     {
-      return( ( x == null ) ? false : x.Count == 0 );
+      return( ( x == null ) ? false : x.Count != 0 );
     }
 
     /// <summary>

@@ -61,17 +61,9 @@ namespace DG.Tweening
 	{
 		static readonly Func<Vector3, Vector3, float, Vector3> LerpV3 = (s, e, p) => s + (e - s) * p;
 		static readonly Func<Vector3, Vector3, Vector3> EndAngles = (s, v) =>
-			s + new Vector3(DeltaAngle(s.x, v.x), DeltaAngle(s.y, v.y), DeltaAngle(s.z, v.z));
+			s + new Vector3(Mathf.DeltaAngle(s.x, v.x), Mathf.DeltaAngle(s.y, v.y), Mathf.DeltaAngle(s.z, v.z));
 		static readonly Func<float, float, float, float> LerpF = (s, e, p) => s + (e - s) * p;
 		static readonly Func<Color, Color, float, Color> LerpC = (s, e, p) => s + (e - s) * p;
-
-		static float DeltaAngle(float from, float to)
-		{
-			float d = (to - from) % 360f;
-			if (d > 180f) d -= 360f;
-			if (d <= -180f) d += 360f;
-			return d;
-		}
 
 		internal static ValueTweener<T> Make<T>(UnityEngine.Object target, Func<T> get, Action<T> set, T to, float duration,
 			Func<T, T, T> resolveEnd, Func<T, T, float, T> evaluate)
